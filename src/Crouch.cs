@@ -2,8 +2,6 @@ using System;
 using System.Text;
 
 using Rhino;
-using Rhino.Collections;
-using Rhino.DocObjects;
 using Rhino.Geometry;
 
 namespace DradeRio

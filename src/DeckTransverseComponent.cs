@@ -5,7 +5,6 @@ using Rhino.Geometry;
 using System;
 using System.Drawing;
 using MathNet.Numerics.LinearAlgebra.Double.Factorization;
-using Rhino.Display;
 
 namespace DradeRio
 {

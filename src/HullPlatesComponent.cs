@@ -4,7 +4,6 @@ using Rhino.Geometry;
 
 using System;
 using System.Drawing;
-using DradeRio.parameters;
 using MathNet.Numerics;
 using System.Runtime.CompilerServices;
 using System.Linq;

@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using DradeRio.Properties;
-using DradeRio.parameters;
 using System;
 using System.Drawing;
 

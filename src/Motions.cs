@@ -1,8 +1,6 @@
 using System;
 
 using Rhino;
-using Rhino.Collections;
-using Rhino.DocObjects;
 using Rhino.Geometry;
 
 namespace DradeRio

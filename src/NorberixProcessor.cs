@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 
-using Grasshopper;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Data;
-using Grasshopper.Kernel.Types;
 
 using Rhino.Geometry;
 using MathNet.Numerics.LinearAlgebra;

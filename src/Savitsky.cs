@@ -60,8 +60,7 @@ namespace DradeRio
                 this.lcg = lcg * 3.28084; // convert m to ft
                 this.vcg = vcg * 3.28084;// convert m to ft
                 this.lce = lce * 3.28084; // convert m to ft 
-                // This factor is 3.2808 rather than the 3.28084 used on the neighbouring lines.
-                this.vce = vce * 3.2808; // convert m to ft
+                this.vce = vce * 3.28084; // convert m to ft
                 // Converts an area rather than a length, so the factor is 3.28084 squared, which
                 // is about 10.7639.
                 this.crossArea = crossArea * 10.7639; //convert to ft2
@@ -156,11 +155,9 @@ namespace DradeRio
             {
                 af = true;
             }
-            // This assignment replaces any Froude-volume message set just above, because it uses =
-            // rather than +=.
             if (cl1 < 0.6 || cl1 > 13)
             {
-                comments = "Speed coefficient out of boundary limits. ";
+                comments += "Speed coefficient out of boundary limits. ";
             }
             else
             {
@@ -243,10 +240,9 @@ namespace DradeRio
             double clD = DWP / (0.5 * density * Math.Pow(velocity, 2) * Math.Pow(bc, 2));
             double cl0 = get_lift_coefficient(clD);
             double lambda = get_lambda(trim, cl1, cl0);
-            // The constant 57.2957... converts radians to degrees. Its input applies Atan to trim
-            // already converted to radians, rather than Tan.
+            // The constant 57.2957... converts radians to degrees.
             double entrant_angle = 57.29577951308232 * Math.Atan(
-                Math.PI * Math.Atan(Constants.Degree * trim) / (2 * Math.Tan(Constants.Degree * beta)));
+                Math.PI * Math.Tan(Constants.Degree * trim) / (2 * Math.Tan(Constants.Degree * beta)));
             double length_correction = 2 * entrant_angle;
             double length_correction_2 = Math.Cos(Constants.Degree * (length_correction));
             double lambda_correction = length_correction_2 /

@@ -1,5 +1,4 @@
 using System;
-using Grasshopper;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 

@@ -176,17 +176,16 @@ namespace DradeRio {
 
 
 
-                    // Each flange is offset in plan away from its own web foot by flangeWidth and
-                    // then projected back onto the plate. The offset sign only points outward
-                    // because of the fixed direction of the base line.
-                    Curve leftFlange = stiff_webLoftright[i].Offset(Plane.WorldXY, -flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
-                    Curve rightFlange = stiff_webLoftleft[i].Offset(Plane.WorldXY, +flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
+                    // Each flange is offset in plan away from its own web foot by flangeWidth, with
+                    // the web's own sign, and then projected back onto the plate.
+                    Curve leftFlange = stiff_webLoftright[i].Offset(Plane.WorldXY, flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
+                    Curve rightFlange = stiff_webLoftleft[i].Offset(Plane.WorldXY, -flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
 
                     leftFlange = Curve.ProjectToBrep(leftFlange, plate_geometry, new Vector3d(0, 0, 1), tolerance)[0];
                     rightFlange = Curve.ProjectToBrep(rightFlange, plate_geometry, new Vector3d(0, 0, 1), tolerance)[0];
 
-                    stiffenerWebRightGeometry[i] = Brep.CreateFromSweep(stiff_webLoftright[i], new Curve[] { stiff_webLineRight[i].ToNurbsCurve(), stiff_webLineRightRight[i].ToNurbsCurve() }, false, tolerance)[0];
-                    stiffenerWebLeftGeometry[i] = Brep.CreateFromSweep(stiff_webLoftleft[i], new Curve[] { stiff_webLineLeft[i].ToNurbsCurve(), stiff_webLineLeftLeft[i].ToNurbsCurve() }, false, tolerance)[0];
+                    stiffenerWebRightGeometry[i] = Brep.CreateFromSweep(stiff_webLoftright[i], stiff_webLineRight[i].ToNurbsCurve(), false, tolerance)[0];
+                    stiffenerWebLeftGeometry[i] = Brep.CreateFromSweep(stiff_webLoftleft[i], stiff_webLineLeft[i].ToNurbsCurve(), false, tolerance)[0];
 
 
                     // Edges[2] is taken to be the top edge of each swept web. This relies on the
@@ -272,8 +271,8 @@ namespace DradeRio {
                     }
                     stiff_webCrownCurve[i] = new Rhino.Geometry.Line(CCPt3, CCPt4);
 
-                    Curve leftFlange = stiff_webLoftright[i].Offset(Plane.WorldXY, -flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
-                    Curve rightFlange = stiff_webLoftleft[i].Offset(Plane.WorldXY, +flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
+                    Curve leftFlange = stiff_webLoftright[i].Offset(Plane.WorldXY, flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
+                    Curve rightFlange = stiff_webLoftleft[i].Offset(Plane.WorldXY, -flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
 
                     leftFlange = Curve.ProjectToBrep(leftFlange, plate_geometry, new Vector3d(0, 0, 1), tolerance)[0];
                     rightFlange = Curve.ProjectToBrep(rightFlange, plate_geometry, new Vector3d(0, 0, 1), tolerance)[0];

@@ -123,11 +123,11 @@ class btmTransverseStiffener
             // up above the plate, whatever direction the surface normal faces.
             if (surfNormalR.Z > 0)
             {
-                surfNormalR.Z = surfNormalR.Z * -1;
+                surfNormalR = -surfNormalR;
             }
             if (surfNormalL.Z > 0)
             {
-                surfNormalL.Z = surfNormalL.Z * -1;
+                surfNormalL = -surfNormalL;
             }
             Point3d endofRl = closestPt1 - surfNormalR * height;
             Point3d endofLl = closestPt2 - surfNormalL * height;

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Rhino;
-using Rhino.Collections;
 using Rhino.Geometry;
-using Rhino.Geometry.Collections;
-using Rhino.Runtime;
 using System.Resources;
 
 namespace DradeRio

@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
-using Rhino.Runtime;
 using Rhino;
-using Grasshopper;
-using Grasshopper.Kernel.Geometry;
 using Rhino.Geometry.Intersect;
-using Grasshopper.Kernel.Geometry.SpatialTrees;
-using Grasshopper.Kernel.Components;
 using System.IO;
 
  

@@ -4,7 +4,6 @@ using System.Linq;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
-using Rhino.Collections;
 
 namespace DradeRio
 {

@@ -1,5 +1,4 @@
 using Grasshopper.Kernel;
-using Paracraft.Hydrostatics;
 using System;
 using System.Drawing;
 

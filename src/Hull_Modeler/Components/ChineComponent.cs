@@ -67,7 +67,7 @@ namespace DradeRio.Hull_Modeler.Components
 
            
             // The values stay raw percentages and degrees. HullComponent later scales length by
-            // loa, height by hk, beam by bt, flat by bc and x position by lc.
+            // loa, height by hk, beam by bt, flat by bc and x position by loa.
             par.Add(chine_length);
             par.Add(chine_height);
             par.Add(chine_beam);

@@ -91,8 +91,8 @@ namespace DradeRio.Hull_Modeler.Components
             parameters.chineFullness=0.01*(double)chine[5];
             // Angles pass through unscaled, in degrees.
             parameters.bx = (double)chine[6];
-            // This is a percentage of the chine length lc, not of the hull length.
-            parameters.bxpos = parameters.lc * 0.01 * (double)chine[7];
+            // A percentage of the hull length, like every other length percentage.
+            parameters.bxpos = parameters.loa * 0.01 * (double)chine[7];
             parameters.beta = (double)chine[8];
             parameters.chinever2 = (bool)chine[9];
             DA.GetData(6,ref parameters.sideHasChine);

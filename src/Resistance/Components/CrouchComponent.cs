@@ -3,10 +3,7 @@ using DradeRio;
 using DradeRio.License;
 using DradeRio.Properties;
 using Rhino;
-using Rhino.Display;
 using Rhino.Geometry;
-using DradeRio.Tools;
-using DradeRio.Constructions;
 using System.Runtime.CompilerServices;
 using System;
 

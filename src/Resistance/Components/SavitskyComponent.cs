@@ -1,7 +1,6 @@
 using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
-using Rhino.Display;
 using DradeRio.License;
 
 namespace DradeRio.Resistance.Components

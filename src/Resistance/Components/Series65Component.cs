@@ -1,7 +1,6 @@
 using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
-using Rhino.Display;
 using DradeRio.License;
 
 namespace DradeRio.Resistance.Components
@@ -38,8 +37,8 @@ namespace DradeRio.Resistance.Components
         }
 
         /// <summary>
-        /// There are seven numeric outputs plus comments. SetData below addresses outputs by name
-        /// rather than by index.
+        /// There are seven numeric outputs plus comments, from bare hull resistance at index 0 to
+        /// comments at index 7.
         /// </summary>
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
@@ -86,22 +85,17 @@ namespace DradeRio.Resistance.Components
             // Without a valid licence every output stays empty.
             if (LicenseManager.isValid)
             {
-                // Ap is passed before bc, which differs from the input order. The trailing true is
-                // what separates this from the Series 62 call.
-                Series6265 series = new Series6265(unitSystem, Lwl, Lc, Ap, bc, beta, displ, lcg, cross_area, res_margin, eff, drive_eff, true);
+                // The trailing true is what separates this from the Series 62 call.
+                Series6265 series = new Series6265(unitSystem, Lwl, Lc, bc, Ap, beta, displ, lcg, cross_area, res_margin, eff, drive_eff, true);
                 resistanceData data = series.getResistance(V);
-                // These calls look outputs up by name, so renaming an output in
-                // RegisterOutputParams affects them.
-                DA.SetData("bare_hull", data.bare_hull_res);
-                DA.SetData("appendage_resistance", data.appendage_res);
-                DA.SetData("air_drag", data.air_drag);
-                DA.SetData("total_resistance", data.total_res);
-                DA.SetData("effective_power", data.effective_power);
-                DA.SetData("shaft_power", data.shaft_power);
-                DA.SetData("total_power", data.total_power);
-                DA.SetData("trim", data.trim);
-                DA.SetData("critical_trim", data.cr_trim);
-                DA.SetData("comments", data.comments);
+                DA.SetData(0, data.bare_hull_res);
+                DA.SetData(1, data.air_drag);
+                DA.SetData(2, data.total_res);
+                DA.SetData(3, data.effective_power);
+                DA.SetData(4, data.shaft_power);
+                DA.SetData(5, data.total_power);
+                DA.SetData(6, data.trim);
+                DA.SetData(7, data.comments);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
-using Rhino.Display;
 using DradeRio.License;
 
 namespace DradeRio.Resistance.Components
@@ -85,20 +84,17 @@ namespace DradeRio.Resistance.Components
             // Without a valid licence no output is set for this solve.
             if (LicenseManager.isValid)
             {
-                // The constructor order differs from the input order, since Ap is passed before
-                // bc. The final false is the only argument that differs from the Series 65
-                // component.
-                Series6265 series = new Series6265(unitSystem, Lwl, Lc, Ap, bc, beta, displ, lcg, cross_area, res_margin, eff, drive_eff, false);
+                // The final false is the only argument that differs from the Series 65 component.
+                Series6265 series = new Series6265(unitSystem, Lwl, Lc, bc, Ap, beta, displ, lcg, cross_area, res_margin, eff, drive_eff, false);
                 resistanceData data = series.getResistance(V);
                 DA.SetData(0, data.bare_hull_res);
-                DA.SetData(1, data.appendage_res);
-                DA.SetData(2, data.air_drag);
-                DA.SetData(3, data.total_res);
-                DA.SetData(4, data.effective_power);
-                DA.SetData(5, data.shaft_power);
-                DA.SetData(6, data.total_power);
-                DA.SetData(7, data.trim);
-                DA.SetData(8, data.comments);
+                DA.SetData(1, data.air_drag);
+                DA.SetData(2, data.total_res);
+                DA.SetData(3, data.effective_power);
+                DA.SetData(4, data.shaft_power);
+                DA.SetData(5, data.total_power);
+                DA.SetData(6, data.trim);
+                DA.SetData(7, data.comments);
             }
         }
 

@@ -1,7 +1,5 @@
-using Grasshopper;
 using Grasshopper.Kernel;
 using DradeRio.Structure.Logic;
-using Rhino.DocObjects;
 using Rhino.Geometry;
 using System;
 using System.Drawing;
