@@ -148,7 +148,7 @@ namespace Rhino.Geometry
         }
 
         public override GeometryBase Duplicate() => new NurbsCurve(Points);
-        public Curve DuplicateCurve() => new NurbsCurve(Points);
+        internal Curve DuplicateCurve() => new NurbsCurve(Points);
 
         public override BoundingBox GetBoundingBox(bool accurate) => BoundingBox.Of(Points);
 

@@ -14,7 +14,7 @@ namespace Rhino.Geometry
         public Point3d(Vector3d v) { X = v.X; Y = v.Y; Z = v.Z; }
 
         public static Point3d Unset => new Point3d(double.NaN, double.NaN, double.NaN);
-        public static Point3d Origin => new Point3d(0, 0, 0);
+        internal static Point3d Origin => new Point3d(0, 0, 0);
         public bool IsValid => !double.IsNaN(X) && !double.IsNaN(Y) && !double.IsNaN(Z);
 
         public double DistanceTo(Point3d other) => (this - other).Length;
@@ -78,21 +78,12 @@ namespace Rhino.Geometry
         public static Vector3d operator /(Vector3d a, double s) => new Vector3d(a.X / s, a.Y / s, a.Z / s);
     }
 
-    public struct Interval
-    {
-        public double T0 { get; set; }
-        public double T1 { get; set; }
-
-        public Interval(double t0, double t1) { T0 = t0; T1 = t1; }
-    }
-
     public struct Plane
     {
         public Point3d Origin { get; set; }
         public Vector3d XAxis { get; set; }
         public Vector3d YAxis { get; set; }
         public Vector3d ZAxis { get; set; }
-        public Vector3d Normal => ZAxis;
 
         public Plane(Point3d origin, Vector3d xAxis, Vector3d yAxis)
         {
