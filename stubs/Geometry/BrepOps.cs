@@ -45,8 +45,9 @@ namespace Rhino.Geometry
                 n.Unitize();
                 var others = FaceList.Where(f => f != face).SelectMany(f => f.Triangles()).ToList();
                 Point3d start = probe.Centroid;
-                int ahead = others.Count(t => RayHit(start, n, t) is double h && h > 1e-9);
-                int behind = others.Count(t => RayHit(start, n, t) is double h && h < -1e-9);
+                List<double> hits = others.Select(t => RayHit(start, n, t)).OfType<double>().ToList();
+                int ahead = hits.Count(h => h > 1e-9);
+                int behind = hits.Count(h => h < -1e-9);
                 bool outward;
                 if (ahead % 2 == 0 && behind % 2 == 1) outward = true;
                 else if (ahead % 2 == 1 && behind % 2 == 0) outward = false;
@@ -202,16 +203,14 @@ namespace Rhino.Geometry
             Point3d[] r1 = rail1.Sample(steps);
             Point3d[] r2 = rail2?.Sample(steps);
             int across = Math.Max(shapes.Max(s => s.Points.Count) - 1, Curve.Steps);
+            // The section's start follows the rail it starts nearer to, its end the other one.
+            Point3d start = shapes[0].PointAtStart;
+            bool swap = r2 != null && start.DistanceTo(r2[0]) < start.DistanceTo(r1[0]);
+            Point3d[] a = swap ? r2 : r1, b = swap ? r1 : r2 ?? r1;
             var rests = new List<(double at, Point3d[] points)>();
-            bool swap = false;
             foreach (Curve shape in shapes)
             {
                 Point3d[] s = shape.Sample(across);
-                if (r2 != null && shape == shapes[0])
-                {
-                    swap = s[0].DistanceTo(r2[0]) < s[0].DistanceTo(r1[0]);
-                }
-                Point3d[] a = swap ? r2 : r1, b = swap ? r1 : r2 ?? r1;
                 rail1.ClosestPoint(s[0], out double at);
                 if (shape == shapes[0]) at = 0;
                 else if (shape == shapes[shapes.Count - 1]) at = 1;
@@ -222,7 +221,6 @@ namespace Rhino.Geometry
             for (int k = 0; k <= steps; k++)
             {
                 double at = (double)k / steps;
-                Point3d[] a = swap ? r2 : r1, b = swap ? r1 : r2 ?? r1;
                 for (int j = 0; j <= across; j++)
                 {
                     Point3d rest = Blend(rests, at, j);
