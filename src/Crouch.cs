@@ -47,11 +47,11 @@ namespace DradeRio
             // to square feet.
             if (units == "Metric")
             {
-                this.water_density *= 0.00194032; //slugs/ft3;
-                this.kinematic_viscosity *= 10.7639;
+                this.water_density = 1.988828; //slugs/ft3
+                this.kinematic_viscosity = 1.2809041e-5;
                 this.lwl = lwl * 3.28084;
                 this.disp = disp * 2.20462;
-                this.volume = disp / (g * water_density);
+                this.volume = this.disp / (g * water_density);
                 this.cross_area = cross_area * 10.7639;
             }
             else

@@ -66,7 +66,7 @@ namespace DradeRio
                         break;
 
                     case "wr-800":
-                        this.thickness += 0.72;
+                        this.thickness += 0.96;
                         weigth += 800;
                         break;
 
@@ -93,12 +93,13 @@ namespace DradeRio
             this.massPerArea = weigth / 1000;
             this.massPerArea = this.massPerArea / this.glassRatio;
 
-            // Only the mass is converted, from kilograms to pounds, for feet, inch and yard
-            // models. Area units are not touched here.
+            // The mass is converted from kilograms to pounds for feet, inch and yard models, and
+            // the area from square metres to the square of the model unit.
             if (Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem == Rhino.UnitSystem.Feet || Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem == Rhino.UnitSystem.Inches || Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem == Rhino.UnitSystem.Yards)
             {
                 this.massPerArea = 2.20462 * this.massPerArea;
             }
+            this.massPerArea = this.massPerArea / Math.Pow(Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem), 2);
         }
 
         public double getThickness()
@@ -328,8 +329,8 @@ namespace DradeRio
                     webRight[i] = new Line(webRightRef[i].PointAtStart, webRightPointMiddle[i]);       // Line von CS bis Höhe h
                     webLeft[i] = new Line(webLeftRef[i].PointAtStart, webLeftPointMiddle[i]);        // Line von CS bis Höhe h
 
-                    // Both flange curves are overwritten on every pass. If this block throws, the
-                    // values from the previous stiffener are still held.
+                    // Both flange curves are overwritten on every pass. If this block throws, this
+                    // stiffener is skipped and its geometry stays null.
                     flangeUpRight = webRightRef[i].Offset(Plane.WorldZX, flangeWidth, tolerance, CurveOffsetCornerStyle.Sharp)[0]; // Flansch von der Platten richtung aus verschieben
                     flangeUpLeft = webLeftRef[i].Offset(Plane.WorldZX, -flangeWidth, tolerance, CurveOffsetCornerStyle.Sharp)[0]; // Flansch von der Platten richtung aus verschieben
 
@@ -338,6 +339,7 @@ namespace DradeRio
                 }
                 catch
                 {
+                    continue;
                 }
                 try
                 {
@@ -413,16 +415,18 @@ namespace DradeRio
             for (int i = 0; i < geometry.Length; i++)
             {
 
-                geometry[i] = this.stiffenerGeometry[i].DuplicateBrep();
+                geometry[i] = this.stiffenerGeometry[i]?.DuplicateBrep();
                 // Mirrors across the plane through the origin with normal Y. This produces the
-                // opposite half matching the factor 2 used for area and mass.
-                geometry[i].Transform(Transform.Mirror(new Plane(new Point3d(0, 0, 0), Vector3d.YAxis)));
+                // opposite half matching the factor 2 used for area and mass. A stiffener that
+                // failed to build stays null.
+                geometry[i]?.Transform(Transform.Mirror(new Plane(new Point3d(0, 0, 0), Vector3d.YAxis)));
             }
             return geometry;
         }
 
         /// <summary>
-        /// Sums both webs over all stiffeners for one half only. The callers apply the factor 2.
+        /// Sums both webs over all stiffeners for one half only, a stiffener that failed to build
+        /// counting as zero. The callers apply the factor 2.
         /// </summary>
         private double getWebArea()
         {
@@ -431,12 +435,12 @@ namespace DradeRio
 
             for (int i = 0; i < this.numOfStiffeners; i++)
             {
-                webRightarea += this.stiffenerWebRightGeometry[i].GetArea();
+                webRightarea += this.stiffenerWebRightGeometry[i]?.GetArea() ?? 0;
             }
 
             for (int i = 0; i < this.numOfStiffeners; i++)
             {
-                webLeftarea += this.stiffenerWebLeftGeometry[i].GetArea();
+                webLeftarea += this.stiffenerWebLeftGeometry[i]?.GetArea() ?? 0;
             }
 
             var totalarea = webRightarea + webLeftarea;
@@ -450,7 +454,7 @@ namespace DradeRio
 
             for (int i = 0; i < this.numOfStiffeners; i++)
             {
-                crownarea += this.stiffenerCrownGeometry[i].GetArea();
+                crownarea += this.stiffenerCrownGeometry[i]?.GetArea() ?? 0;
             }
             return crownarea;
         }
@@ -462,8 +466,8 @@ namespace DradeRio
 
             for (int i = 0; i < this.numOfStiffeners; i++)
             {
-                flangeLeft += this.stiffenerFlangeLeftGeometry[i].GetArea();
-                flangeRight += this.stiffenerFlangeRightGeometry[i].GetArea();
+                flangeLeft += this.stiffenerFlangeLeftGeometry[i]?.GetArea() ?? 0;
+                flangeRight += this.stiffenerFlangeRightGeometry[i]?.GetArea() ?? 0;
             }
 
             var totalArea = flangeRight + flangeLeft;

@@ -138,9 +138,9 @@ namespace DradeRio
 		//return brep as solid
 		public Brep[] getSolidBrep()
 		{
-			// The joined stiffeners are thickened to a solid with a fixed offset of 0.02 in model
-			// units. Only the first joined piece is used.
-			return Brep.CreateOffsetBrep(Brep.JoinBreps(getBrep(), tolerance)[0], 0.02, true, true, tolerance, out _, out _);
+			// Each joined piece is thickened to a solid with a fixed offset of 0.02 in model
+			// units, so stiffeners that do not touch each other are all kept.
+			return Brep.JoinBreps(getBrep(), tolerance).SelectMany(b => Brep.CreateOffsetBrep(b, 0.02, true, true, tolerance, out _, out _)).ToArray();
 		}
 		/// function to calculate the area of the webs collectively
 		private double getWebArea()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Grasshopper.Kernel;
 using Rhino;
 using Rhino.Geometry;
@@ -374,13 +375,12 @@ namespace DradeRio {
             bool solid = true;
             Rhino.Geometry.Brep[] breps1;
             Rhino.Geometry.Brep[] breps2;
-            // All stiffeners are joined into one brep before offsetting. Only the first joined
-            // piece is offset, so stiffeners that do not touch each other produce separate pieces
-            // and only one is thickened.
-            Rhino.Geometry.Brep[] joinedBreps = Rhino.Geometry.Brep.CreateOffsetBrep(
-                Rhino.Geometry.Brep.JoinBreps(this.getBrep(), tolerance)[0],
+            // All stiffeners are joined before offsetting. Stiffeners that do not touch each other
+            // stay separate pieces, and each piece is thickened.
+            Rhino.Geometry.Brep[] joinedBreps = Rhino.Geometry.Brep.JoinBreps(this.getBrep(), tolerance).SelectMany(
+                piece => Rhino.Geometry.Brep.CreateOffsetBrep(piece,
                 thickness, outwards, solid, tolerance,
-                out breps1, out breps2);
+                out breps1, out breps2)).ToArray();
             return joinedBreps;
         }
 

@@ -37,7 +37,10 @@ class bulkheadPlates
             Brep bhd = Surface.CreateExtrusion(ln.ToNurbsCurve(), new Vector3d(0, 0, pt.Z)).ToBrep();
             bhdBrep = bhd.Trim(_diagonalplane, tolerance)[0];
         }
-        catch { }        
+        catch (Exception e)
+        {
+            throw new InvalidOperationException("The bulkhead could not be cut from the hull and deck at " + location + ".", e);
+        }
     }
     public Brep getBrep()
     {

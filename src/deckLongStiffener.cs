@@ -212,12 +212,12 @@ namespace DradeRio
         }
 
         /// <summary>
-        /// Joins the stiffeners into one Brep and thickens it by 0.02 model units; only the first
-        /// joined piece is used, so stiffeners that do not touch each other are dropped here.
+        /// Joins the stiffeners and thickens each joined piece by 0.02 model units, so stiffeners
+        /// that do not touch each other are all kept.
         /// </summary>
         public Brep[] getSolidBrep()
         {
-            return Brep.CreateOffsetBrep(Brep.JoinBreps(getBrep(), tolerance)[0], 0.02, true, true, tolerance, out Brep[] b, out Brep[] w);
+            return Brep.JoinBreps(getBrep(), tolerance).SelectMany(piece => Brep.CreateOffsetBrep(piece, 0.02, true, true, tolerance, out Brep[] b, out Brep[] w)).ToArray();
         }
 
         #region (get) for area

@@ -69,8 +69,8 @@ namespace DradeRio
                 // first; index 0 is taken as the immersed part.
                 waterSurface.Flip();
 
-                // Any failure here, such as an empty split result, lands in the empty catch,
-                // leaving fields from the previous solve or their defaults.
+                // Any failure here, such as an empty split result, is thrown on with the draught,
+                // so no values from a previous solve or their defaults are reported.
                 immersedVolume = Brep.CreateBooleanSplit(hull, waterSurface, tolerance)[0];
                 waterPlane = waterSurface.Trim(hull, tolerance)[0];
 
@@ -99,7 +99,7 @@ namespace DradeRio
 
 
                 //Center of cross-section of hull (midship at sea surface level)
-                double xm = lwl * 0.5;
+                double xm = (pp[0].X + pp[1].X) * 0.5;
                 // The line sits at Z = 0 and is projected along +Z onto the immersed volume to get
                 // the midship section outline.
                 Curve[] intersectPoints = Curve.ProjectToBrep(
@@ -125,9 +125,9 @@ namespace DradeRio
                 cp = volume / (ax * lwl);
 
             }
-            catch
+            catch (Exception e)
             {
-
+                throw new InvalidOperationException("The hull could not be cut at draught " + t + ".", e);
             }
 
         }

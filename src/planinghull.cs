@@ -152,7 +152,7 @@ namespace DradeRio
             bmax_point = new Point3d(bmax_pos, bmax * 0.5, sheer_slope * bmax_pos + ht);
 
             double Y_i = bc * 0.5 - chine_flat;
-            c0_i = new Point3d(0, bc * 0.5 - chine_flat, Math.Tan(beta * (Math.PI / 180)) * Y_i + Math.Tan(ar * Math.PI / 180) / forefootx);
+            c0_i = new Point3d(0, bc * 0.5 - chine_flat, Math.Tan(beta * (Math.PI / 180)) * Y_i + Math.Tan(ar * Math.PI / 180) * forefootx);
             c1_i = new Point3d(bxpos, bc * 0.5 - chine_flat, Math.Tan(bx * Math.PI / 180) * Y_i + Math.Tan(ar * Math.PI / 180) / (forefootx - bxpos));
             c2_i = new Point3d(lc, 0, hc);
 
@@ -471,8 +471,8 @@ namespace DradeRio
         }
 
         /// <summary>
-        /// Returns null when any step of the side construction throws. Joins that take the result
-        /// then receive null.
+        /// Throws, with the failing step as the inner exception, when any step of the side
+        /// construction fails.
         /// </summary>
         public Brep getSideSurfaces()
         {
@@ -526,11 +526,10 @@ namespace DradeRio
                 }
                 return meshBrep;
             }
-            catch
+            catch (Exception e)
             {
+                throw new InvalidOperationException("The hull side could not be built.", e);
             }
-
-            return null;
         }
 
         public Brep getTransomSurface()
@@ -587,6 +586,7 @@ namespace DradeRio
                     Brep brep2 = Surface.CreateExtrusion(curvejoin, new Vector3d(new Point3d(0, -bmax, 0))).ToBrep();
                     Brep brepjoin = Brep.JoinBreps(new Brep[] { brep1, brep2 }, ab_tol)[0];
                     brepjoin.Flip();
+                    Brep unstepped = meshBrep;
                     Brep trimmed1 = meshBrep.Trim(brepjoin, ab_tol)[0];
                     // Trim may return the wanted piece at index 1 instead of 0.
                     if (trimmed1 == null) trimmed1 = meshBrep.Trim(brepjoin, ab_tol)[1];
@@ -595,8 +595,8 @@ namespace DradeRio
                     if (meshBrep == null)
                     {
                         brepjoin.Flip();
-                        trimmed1 = meshBrep.Trim(brepjoin, ab_tol)[0];
-                        if (trimmed1 == null) trimmed1 = meshBrep.Trim(brepjoin, ab_tol)[1];
+                        trimmed1 = unstepped.Trim(brepjoin, ab_tol)[0];
+                        if (trimmed1 == null) trimmed1 = unstepped.Trim(brepjoin, ab_tol)[1];
                         trimmed2 = brepjoin.Trim(trimmed1, ab_tol)[0];
                         meshBrep = Brep.JoinBreps(new Brep[] { trimmed1, trimmed2 }, ab_tol)[0];
                     }
@@ -605,7 +605,7 @@ namespace DradeRio
                 {
                     // Open edges are capped first so the boolean difference works on a closed
                     // solid.
-                    meshBrep.CapPlanarHoles(ab_tol);
+                    meshBrep = meshBrep.CapPlanarHoles(ab_tol);
 
                     Point3d center = new Point3d(tunnelLongPos, 0, tunnelVerticalPos);
                     Circle c1 = new Circle(Plane.WorldZX, center, tunnelDiameter * 0.5);
@@ -681,7 +681,7 @@ namespace DradeRio
             Curve TE = new Line(points0, points1).ToNurbsCurve();
             NurbsCurve SE = new Line(points2, points3).ToNurbsCurve();
             Curve LE = new Line(points3, points0).ToNurbsCurve();
-            Curve teRake = new Line(SE.PointAt(rudderRake), points1).ToNurbsCurve();
+            Curve teRake = new Line(SE.PointAtNormalizedLength(rudderRake), points1).ToNurbsCurve();
 
             Curve[] filletCurves = Curve.CreateFilletCurves(TE, TE.PointAtEnd, LE, LE.PointAtEnd, rudderRadius, true, true, true, ab_tol, ab_tol);
 

@@ -44,10 +44,10 @@ namespace DradeRio
                 // for t = 0.25 and height 4 the top is 1 above the bottom.
                 bx.Transform(Transform.Translation(new Vector3d(0, 0, height * (t - 1))));
                 Brep[] bxs = Brep.CreateBooleanIntersection(brp, bx, tol);
-                foreach (Brep b in bxs)
+                foreach (Brep b in bxs ?? new Brep[0])
                 {
-                    // Invalid pieces from the intersection are skipped, so their volume counts as
-                    // zero.
+                    // A failed intersection gives no pieces and invalid pieces are skipped, so
+                    // their volume counts as zero.
                     if (b.IsValid)
                         currentVol += b.GetVolume();
                 }

@@ -1,4 +1,5 @@
-// Stand-in for Rhino: the document that the plug-in reads its units and tolerance from.
+// Stand-in for Rhino: the document that the plug-in reads its units and tolerance from, and the
+// scale between two units.
 namespace Rhino
 {
     public enum UnitSystem
@@ -18,5 +19,21 @@ namespace Rhino
 
         public UnitSystem ModelUnitSystem { get; set; } = UnitSystem.Meters;
         public double ModelAbsoluteTolerance { get; set; } = 0.001;
+    }
+
+    public static class RhinoMath
+    {
+        /// <summary>How many of the second unit make one of the first.</summary>
+        public static double UnitScale(UnitSystem from, UnitSystem to) => Metres(from) / Metres(to);
+
+        static double Metres(UnitSystem unit) => unit switch
+        {
+            UnitSystem.Millimeters => 0.001,
+            UnitSystem.Centimeters => 0.01,
+            UnitSystem.Inches => 0.0254,
+            UnitSystem.Feet => 0.3048,
+            UnitSystem.Yards => 0.9144,
+            _ => 1,
+        };
     }
 }

@@ -64,6 +64,16 @@ public class HullModellerTests
         Assert.Equal(chine.PointAtStart.Y, knuckle.Y, 6);
     }
 
+    [Fact]
+    public void TheChineStandsItsDeadriseAboveTheKeelAtTheTransom()
+    {
+        // Deadrise 12° across the inner chine's half beam, on top of the keel's rise aft.
+        Point3d chine = Host.Boat.getInnerChineCurve().PointAtStart;
+        Point3d keel = Host.Boat.getKeelCurve().PointAtStart;
+
+        Assert.Equal(Math.Tan(12 * Math.PI / 180) * chine.Y, chine.Z - keel.Z, 9);
+    }
+
     [Theory]
     [InlineData("side chine")]
     [InlineData("straight stem")]

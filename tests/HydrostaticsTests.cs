@@ -42,6 +42,24 @@ public class HydrostaticsTests
     }
 
     [Fact]
+    public void BoxAwayFromTheOriginIsCutAtItsOwnMidship()
+    {
+        var solver = new hydrostaticsSolver(new BoundingBox(new Point3d(20, -1, 0), new Point3d(30, 1, 1)).ToBrep(), 1.025, Tolerance);
+
+        solver.solveWithDraught(0.5);
+
+        Assert.EndsWith("Cm \t1", solver.getSummary());
+    }
+
+    [Fact]
+    public void DraughtAboveTheHullIsAFailureNotZeros()
+    {
+        var solver = new hydrostaticsSolver(Host.Box(), 1.025, Tolerance);
+
+        Assert.Throws<InvalidOperationException>(() => solver.solveWithDraught(2));
+    }
+
+    [Fact]
     public void BoxCarryingItsHalfDepthWeightFloatsAtHalfItsDepth()
     {
         var solver = new hydrostaticsSolver(Host.Box(), 1.025, Tolerance);

@@ -76,6 +76,9 @@ public class ResistanceTests
         // R = W V² / C² · 0.55 · 550 / v, W in lb, V in knots, v in ft/s.
         double bare = 15000 * 2.20462 * 30 * 30 / (190 * 190) * 0.55 * 550 / (1.68781 * 30);
         Assert.Equal(Math.Round(bare * Lbf, 2), r.bare_hull_res, 6);
+        // Volumetric Froude number on the displaced volume in ft³, sea water 1.988828 slugs/ft³.
+        double volume = 15000 * 2.20462 / (32.174 * 1.988828);
+        Assert.Equal(Math.Round(1.68781 * 30 / Math.Sqrt(32.174 * Math.Pow(volume, 0.33)), 2), r.fnv, 6);
     }
 
     [Fact]

@@ -63,13 +63,17 @@ public class StructureTests
     [Fact]
     public void LaminateRules()
     {
-        // An unknown ply is a layer of nothing; a feet document weighs in pounds.
+        // An unknown ply is a layer of nothing; a feet document weighs in pounds a square foot, a
+        // millimetre one in kilograms a square millimetre; an 800 roving is 0.96 thick.
         var unknown = new Laminate(Layup + Environment.NewLine + "carbon-200", 0.35);
         Laminate pounds = Host.InUnits(Rhino.UnitSystem.Feet, () => Lam);
+        Laminate millimetres = Host.InUnits(Rhino.UnitSystem.Millimeters, () => Lam);
 
         Assert.Equal(3, unknown.getNumOfLayers());
         Assert.Equal(3.0, unknown.getMassPerArea(), 9);
-        Assert.Equal(3.0 * 2.20462, pounds.getMassPerArea(), 9);
+        Assert.Equal(3.0 * 2.20462 * 0.3048 * 0.3048, pounds.getMassPerArea(), 9);
+        Assert.Equal(3.0e-6, millimetres.getMassPerArea(), 12);
+        Assert.Equal(0.96, new Laminate("wr-800", 0.35).getThickness(), 9);
     }
 
     [Fact]
@@ -117,6 +121,8 @@ public class StructureTests
         Assert.Equal(4, box.Max.X, 9);
         Assert.InRange(box.Min.Z, 0, 0.4);
         Assert.True(Bulkhead.GetArea() > 1);
+        // Forward of the bow there is no hull to cut it from.
+        Assert.Throws<InvalidOperationException>(() => new bulkheadPlates(new List<Brep> { Host.BoatBrep }, new List<Brep> { Deck }, 20));
     }
 
     [Fact]
@@ -183,6 +189,19 @@ public class StructureTests
     }
 
     [Fact]
+    public void SideLongitudinalsOffTheSideAreLeftOutAndTheRestWeighed()
+    {
+        // Spaced 2 apart, only the first of three lies on the side.
+        var plate = new Plate(Host.Boat.getSideSurfaces(), Lam);
+        var stiffeners = new sideLongStiffeners(plate, Lam, Lam, 3, 0.6, 2, 1, 7, 0.1, 0.08, 0.05);
+        var first = new sideLongStiffeners(plate, Lam, Lam, 1, 0.6, 2, 1, 7, 0.1, 0.08, 0.05);
+
+        Assert.Equal(new Brep[] { null, null }, stiffeners.getBrep().Skip(1));
+        Assert.Equal(new Brep[] { null, null }, stiffeners.getMirrorBrep().Skip(1));
+        Assert.Equal(first.getMass(), stiffeners.getWeightParameters().getWeight(), 9);
+    }
+
+    [Fact]
     public void SideTransversesStandEverySpacing()
     {
         var stiffeners = new sideTransverseStiffeners(new Plate(Host.Boat.getSideSurfaces(), Lam), Lam, Lam, 1, 1, 7, 0.1, 0.08, 0.05);
@@ -210,11 +229,11 @@ public class StructureTests
     [Fact]
     public void BulkheadHorizontalsFollowTheSpacingUpThePlate()
     {
-        var stiffeners = new bhdHorizontalStiffener(new Plate(Bulkhead, Lam), Lam, Lam, 0.4, 0.08, 0.08, 0.05);
+        var stiffeners = new bhdHorizontalStiffener(new Plate(Bulkhead, Lam), Lam, Lam, 0.35, 0.08, 0.08, 0.05);
 
         // (plate height + spacing) / spacing - 2 whole stiffeners.
         BoundingBox box = Bulkhead.GetBoundingBox(true);
-        AssertWeighed(stiffeners, (int)((box.Max.Z - box.Min.Z + 0.4) / 0.4 - 2));
+        AssertWeighed(stiffeners, (int)((box.Max.Z - box.Min.Z + 0.35) / 0.35 - 2));
     }
 
     [Fact]
