@@ -69,8 +69,8 @@ namespace DradeRio
         {
             // GetData's return value is ignored, so an unconnected or failed input leaves the null
             // or 0.0 default set here, and that default reaches the stiffener constructor.
-            Plate pl_ipput = null;
-            DA.GetData(0, ref pl_ipput);
+            Plate pl_input = null;
+            DA.GetData(0, ref pl_input);
 
             Laminate web_lam_input = null;
             DA.GetData(1, ref web_lam_input);
@@ -102,7 +102,7 @@ namespace DradeRio
             {
                 // The argument order must match the deckTransverseStiffener constructor: plate,
                 // web laminate, crown laminate, spacing, start, end, height, width, flange width.
-                deckTransverseStiffener deckTransverseStiffeners = new deckTransverseStiffener(pl_ipput, web_lam_input, crown_lam_input,
+                deckTransverseStiffener deckTransverseStiffeners = new deckTransverseStiffener(pl_input, web_lam_input, crown_lam_input,
                                                                                                   spacing, start, end, height, width, flange_width);
                 Brep[] mesh_output = deckTransverseStiffeners.getBrep();
                 // The starboard set is taken from the same stiffener object, so both sides always

@@ -545,14 +545,13 @@ namespace DradeRio
 
             var CG = new double[3];
 
-            // massX, massY and massZ hold the web, crown and flange terms. Each array is indexed
-            // by coordinate X, Y, Z.
-            var massX = new double[] { this.getWebMass() * this.getWebCG().X, this.getWebMass() * this.getWebCG().Y, this.getWebMass() * this.getWebCG().Z };
-            var massY = new double[] { this.getCrownMass() * this.getCrownCG().X, this.getCrownMass() * this.getCrownCG().Y, this.getCrownMass() * this.getCrownCG().Z };
-            var massZ = new double[] { this.getFlangesMass() * this.getFlangesCG().X, this.getFlangesMass() * this.getFlangesCG().Y, this.getFlangesMass() * this.getFlangesCG().Z };
+            // Each moment array is indexed by coordinate X, Y, Z.
+            var webMoments = new double[] { this.getWebMass() * this.getWebCG().X, this.getWebMass() * this.getWebCG().Y, this.getWebMass() * this.getWebCG().Z };
+            var crownMoments = new double[] { this.getCrownMass() * this.getCrownCG().X, this.getCrownMass() * this.getCrownCG().Y, this.getCrownMass() * this.getCrownCG().Z };
+            var flangeMoments = new double[] { this.getFlangesMass() * this.getFlangesCG().X, this.getFlangesMass() * this.getFlangesCG().Y, this.getFlangesMass() * this.getFlangesCG().Z };
             for (int i = 0; i < 3; i++)
             {
-                CG[i] = massX[i] + massY[i] + massZ[i]; //CG_total
+                CG[i] = webMoments[i] + crownMoments[i] + flangeMoments[i]; //CG_total
                 CG[i] = CG[i] / totalMass;
             }
             // The computed Y is discarded and the CG is pinned to Y = 0, to match the mirrored

@@ -266,9 +266,9 @@ namespace DradeRio
 
             // The pressure component W * tan(trim) is added to friction divided by cos(trim) to
             // form the total hull drag.
-            double bulbous_thrust_ad = disp * tant;
+            double pressure_drag = disp * tant;
 
-            double FntMt = bulbous_thrust_ad + (res / cost1);
+            double FntMt = pressure_drag + (res / cost1);
 
             if (blountfox_option)
             {

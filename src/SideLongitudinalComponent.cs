@@ -75,8 +75,8 @@ namespace DradeRio
         {
             // GetData's return values are ignored. Unconnected inputs keep these null, 0 or 0.0
             // defaults, and the defaults reach the constructor.
-            Plate pl_ipput = null;
-            DA.GetData(0, ref pl_ipput);
+            Plate pl_input = null;
+            DA.GetData(0, ref pl_input);
 
             Laminate web_lam_input = null;
             DA.GetData(1, ref web_lam_input);
@@ -116,7 +116,7 @@ namespace DradeRio
                 // The argument order must match the sideLongStiffeners constructor: plate, web
                 // laminate, crown laminate, count, base offset, spacing, start, end, height,
                 // width, flange width.
-                sideLongStiffeners sideLongStiffeners = new sideLongStiffeners(pl_ipput, web_lam_input, crown_lam_input,
+                sideLongStiffeners sideLongStiffeners = new sideLongStiffeners(pl_input, web_lam_input, crown_lam_input,
                                                                                 stiff_num, base_offset, spacing, 
                                                                                 start, end, height, width, flange_width);
                 Brep[] mesh_output = sideLongStiffeners.getBrep();

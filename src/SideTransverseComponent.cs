@@ -68,8 +68,8 @@ namespace DradeRio
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             // GetData's results are ignored. Missing inputs reach the constructor as null or 0.0.
-            Plate pl_ipput = null;
-            DA.GetData(0, ref pl_ipput);
+            Plate pl_input = null;
+            DA.GetData(0, ref pl_input);
 
             Laminate web_lam_input = null;
             DA.GetData(1, ref web_lam_input);
@@ -98,18 +98,17 @@ namespace DradeRio
             // Outputs are set only under a valid license.
             if (License.LicenseManager.isValid)
             {
-                // This object is a sideTransverseStiffeners despite the variable name. Its
-                // argument order is plate, web laminate, crown laminate, spacing, start, end,
+                // The argument order is plate, web laminate, crown laminate, spacing, start, end,
                 // height, width, flange width.
-                sideTransverseStiffeners deckTransverseStiffeners = new sideTransverseStiffeners(pl_ipput, web_lam_input, crown_lam_input,
+                sideTransverseStiffeners sideTransverseStiffeners = new sideTransverseStiffeners(pl_input, web_lam_input, crown_lam_input,
                                                                                                   spacing, start, end, height, width, flange_width);
-                Brep[] mesh_output = deckTransverseStiffeners.getBrep();
+                Brep[] mesh_output = sideTransverseStiffeners.getBrep();
                 // The starboard set comes from the same object as the port set.
-                Brep[] mirror_mesh_output = deckTransverseStiffeners.getMirrorBrep();
+                Brep[] mirror_mesh_output = sideTransverseStiffeners.getMirrorBrep();
 
                 DA.SetDataList(0, mesh_output);
                 DA.SetDataList(1, mirror_mesh_output);
-                DA.SetData(2, deckTransverseStiffeners.getWeightParameters());
+                DA.SetData(2, sideTransverseStiffeners.getWeightParameters());
             }
         }
         /// <summary>

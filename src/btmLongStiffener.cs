@@ -62,12 +62,12 @@ namespace DradeRio {
             // The corner flags pick the minimum X, maximum Y and minimum Z of the plate's bounding
             // box. Only its X and Z are used below, so startPos and endPos are measured from the
             // plate's aft-most X.
-            Point3d s3sa = new Point3d(0, 0, 0);
-            s3sa = plate_vpanelbox.Corner(true, false, true);
+            Point3d boxCorner = new Point3d(0, 0, 0);
+            boxCorner = plate_vpanelbox.Corner(true, false, true);
             // Y is forced to 0, so the base line sits on the centreline until CLOffset moves it
             // sideways.
-            Point3d startPoint = new Point3d(s3sa.X + startPos, 0.0D, s3sa.Z);
-            Point3d endPoint = new Point3d(s3sa.X + endPos, 0.0D, s3sa.Z);
+            Point3d startPoint = new Point3d(boxCorner.X + startPos, 0.0D, boxCorner.Z);
+            Point3d endPoint = new Point3d(boxCorner.X + endPos, 0.0D, boxCorner.Z);
             Rhino.Geometry.Line BoundOS1 = new Rhino.Geometry.Line(startPoint, endPoint);
 
             // The line is flipped so it always runs from larger X to smaller X. The sign of the

@@ -76,15 +76,15 @@ namespace DradeRio
             // The run starts from the min-X, max-Z corner of the plate's bounding box, so startPos
             // and endPos are measured forward from the plate's aft end and the line sits at the
             // plate's top height, above the surface it is later projected onto.
-            Line Z = new Line(new Point3d(P1.X + startPos, 0, P1.Z), new Point3d(P1.X + endPos, 0, P1.Z));
+            Line startLine = new Line(new Point3d(P1.X + startPos, 0, P1.Z), new Point3d(P1.X + endPos, 0, P1.Z));
             // Shifting sideways by CLOffset puts the first stiffener that far from the centreline
             // at Y = 0; the others follow at multiples of spacing.
-            Z.Transform(Transform.Translation(new Vector3d(0, CLOffset, 0)));
+            startLine.Transform(Transform.Translation(new Vector3d(0, CLOffset, 0)));
 
             Curve[] TransCurves = new Curve[numOfStiffeners];
             // Copies are stepped in +Y, so stiffener j lies at CLOffset + j * spacing; for example
             // CLOffset 0.3 and spacing 0.5 give 0.3, 0.8 and 1.3 for three stiffeners.
-            TransCurves = arrayCurve(new LineCurve(Z), new Vector3d(0, spacing, 0), numOfStiffeners);
+            TransCurves = arrayCurve(new LineCurve(startLine), new Vector3d(0, spacing, 0), numOfStiffeners);
 
 
 

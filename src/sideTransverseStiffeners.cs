@@ -39,10 +39,10 @@ namespace DradeRio
             Line verticalLine = new Line(new Point3d(distPt1.X + startPos, 0, 0), new Point3d(distPt1.X + startPos, 0, distPt2.Z));
             // The count includes both ends: start 500, end 2500, spacing 500 gives (2500 - 500 +
             // 500) / 500 = 5 stiffeners.
-            double crounch = endPos - startPos + spacing;
+            double range = endPos - startPos + spacing;
             // A spacing of zero makes this division infinite or NaN, and the cast then gives a
             // count with no meaning.
-            numOfStiffeners = (int)Math.Round(crounch / spacing);
+            numOfStiffeners = (int)Math.Round(range / spacing);
             // This array is discarded at once, because arrayCurve returns a new array.
             Curve[] stiffeners = new Curve[numOfStiffeners];
             stiffeners = arrayCurve(new LineCurve(verticalLine), new Vector3d(spacing, 0, 0), numOfStiffeners);
@@ -57,8 +57,8 @@ namespace DradeRio
             Curve[] webRightSurfaceCurves = new Curve[numOfStiffeners];
             Curve[] webLeftSurfaceCurves = new Curve[numOfStiffeners];
             Line[] crownCurves = new Line[numOfStiffeners];
-            Line[] flangeLeft10Curves = new Line[numOfStiffeners];
-            Line[] flangeLeft14Curves = new Line[numOfStiffeners];
+            Line[] webLeftLines = new Line[numOfStiffeners];
+            Line[] webRightLines = new Line[numOfStiffeners];
             Curve[] stiffeners0 = new Curve[numOfStiffeners];
 
             Brep projPlate = plate.getBrep();
@@ -130,28 +130,25 @@ namespace DradeRio
                 }
 
                 crownCurves[i] = new Line(nearCrownPoint, farCrownPoint);
-                flangeLeft14Curves[i] = new Line(startPointWebRight, nearCrownPoint);
-                flangeLeft10Curves[i] = new Line(startPointWebLeft, farCrownPoint);
+                webRightLines[i] = new Line(startPointWebRight, nearCrownPoint);
+                webLeftLines[i] = new Line(startPointWebLeft, farCrownPoint);
 
-                // Names are swapped here: webLeftOffset comes from the right web curve and
-                // webRightOffset from the left one, and the flange surfaces below pair them in
-                // that same way.
-                Curve webLeftOffset = webRightSurfaceCurves[i].Offset(Plane.WorldZX, flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
-                Curve webRightOffset = webLeftSurfaceCurves[i].Offset(Plane.WorldZX, -flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
+                Curve webRightOffset = webRightSurfaceCurves[i].Offset(Plane.WorldZX, flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
+                Curve webLeftOffset = webLeftSurfaceCurves[i].Offset(Plane.WorldZX, -flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
 
-                webLeftOffset = Curve.ProjectToBrep(webLeftOffset, projPlate, new Vector3d(0, 1, 0), tolerance)[0];
                 webRightOffset = Curve.ProjectToBrep(webRightOffset, projPlate, new Vector3d(0, 1, 0), tolerance)[0];
+                webLeftOffset = Curve.ProjectToBrep(webLeftOffset, projPlate, new Vector3d(0, 1, 0), tolerance)[0];
 
 
                 //side Transverse stiffners
-                stiffenerWebRightGeometry[i] = Brep.CreateFromSweep(webRightSurfaceCurves[i], flangeLeft14Curves[i].ToNurbsCurve(), false, tolerance)[0];
-                stiffenerWebLeftGeometry[i] = Brep.CreateFromSweep(webLeftSurfaceCurves[i], flangeLeft10Curves[i].ToNurbsCurve(), false, tolerance)[0];
+                stiffenerWebRightGeometry[i] = Brep.CreateFromSweep(webRightSurfaceCurves[i], webRightLines[i].ToNurbsCurve(), false, tolerance)[0];
+                stiffenerWebLeftGeometry[i] = Brep.CreateFromSweep(webLeftSurfaceCurves[i], webLeftLines[i].ToNurbsCurve(), false, tolerance)[0];
 
                 // Edge index 2 of each web sweep is taken as its crown-side edge, so this depends
                 // on how the sweep orders its edges.
                 stiffenerCrownGeometry[i] = Brep.CreateFromLoft(new Curve[] { stiffenerWebRightGeometry[i].Edges[2], stiffenerWebLeftGeometry[i].Edges[2] }, Point3d.Unset, Point3d.Unset, LoftType.Normal, false)[0];
-                stiffenerFlangeLeftGeometry[i] = Brep.CreateEdgeSurface(new Curve[] { webRightOffset, webLeftSurfaceCurves[i] });
-                stiffenerFlangeRightGeometry[i] = Brep.CreateEdgeSurface(new Curve[] { webLeftOffset, webRightSurfaceCurves[i] });
+                stiffenerFlangeLeftGeometry[i] = Brep.CreateEdgeSurface(new Curve[] { webLeftOffset, webLeftSurfaceCurves[i] });
+                stiffenerFlangeRightGeometry[i] = Brep.CreateEdgeSurface(new Curve[] { webRightOffset, webRightSurfaceCurves[i] });
 
                 stiffenerGeometry[i] = Brep.JoinBreps(new Brep[] { stiffenerWebRightGeometry[i], stiffenerWebLeftGeometry[i], stiffenerCrownGeometry[i], stiffenerFlangeLeftGeometry[i], stiffenerFlangeRightGeometry[i] }, tolerance)[0];
             }
@@ -301,20 +298,20 @@ namespace DradeRio
         {
             double massTotal = getMass();
 
-            double[] combinedMass = new double[3];
+            double[] CG = new double[3];
             // The per-part CG and mass getters are called again for every component, so each call
             // repeats the full area computation.
-            double[] webMomentsSin = new double[] { getWebMass() * getWebCG().X, getWebMass() * getWebCG().Y, getWebMass() * getWebCG().Z };
-            double[] crownMomentsSin = new double[] { getCrownMass() * getCrownCG().X, getCrownMass() * getCrownCG().Y, getCrownMass() * getCrownCG().Z };
-            double[] flangeMomentsSin = new double[] { getFlangesMass() * getFlangesCG().X, getFlangesMass() * getFlangesCG().Y, getFlangesMass() * getFlangesCG().Z };
+            double[] webMoments = new double[] { getWebMass() * getWebCG().X, getWebMass() * getWebCG().Y, getWebMass() * getWebCG().Z };
+            double[] crownMoments = new double[] { getCrownMass() * getCrownCG().X, getCrownMass() * getCrownCG().Y, getCrownMass() * getCrownCG().Z };
+            double[] flangeMoments = new double[] { getFlangesMass() * getFlangesCG().X, getFlangesMass() * getFlangesCG().Y, getFlangesMass() * getFlangesCG().Z };
             for (int i = 0; i < 3; i++)
             {
-                combinedMass[i] = webMomentsSin[i] + crownMomentsSin[i] + flangeMomentsSin[i];
+                CG[i] = webMoments[i] + crownMoments[i] + flangeMoments[i];
                 // A total mass of zero, from no stiffeners or from zero laminate mass, makes every
                 // CG coordinate NaN.
-                combinedMass[i] = combinedMass[i] / massTotal;
+                CG[i] = CG[i] / massTotal;
             }
-            return new Point3d(combinedMass[0], 0, combinedMass[2]);
+            return new Point3d(CG[0], 0, CG[2]);
         }
         public double[] getMoments()
         {

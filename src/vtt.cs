@@ -100,9 +100,9 @@ namespace DradeRio
 
             //1. Check slenderness ratio
             bool slen = false;
-            bool bwlsr = false;
-            bool dfts = false;
-            bool ldr = false;
+            bool lwl_bwl = false;
+            bool bwl_draft = false;
+            bool at_ax = false;
             bool frd = false;
             // Each check below records its own flag and appends a message, so all out-of-range
             // reasons are reported together rather than stopping at the first.
@@ -117,7 +117,7 @@ namespace DradeRio
             //2. Check L/B
             if ((lwl_bwl_ratio >= 2.73) && (lwl_bwl_ratio <= 5.43))
             {
-                bwlsr = true;
+                lwl_bwl = true;
             }
                 else {
                 error_msg += "\n L/B out of bounds.";
@@ -125,7 +125,7 @@ namespace DradeRio
             //3. Check B/T
             if ((bwl_draft_ratio >= 3.75) && (bwl_draft_ratio <= 7.54))
             {
-                dfts = true;
+                bwl_draft = true;
             }
                 else
             {
@@ -134,7 +134,7 @@ namespace DradeRio
             //4. Check At/Ax
             if ((at / ax >= 0.43 && (at / ax <= 0.995)))
             {
-                ldr = true;
+                at_ax = true;
             }
                 else
             {
@@ -153,11 +153,11 @@ namespace DradeRio
             //2.Resistance 
             if (slen)
             {
-                if (bwlsr)
+                if (lwl_bwl)
                 {
-                    if (dfts)
+                    if (bwl_draft)
                     {
-                        if (ldr)
+                        if (at_ax)
                         {
                             if (frd)
                             {

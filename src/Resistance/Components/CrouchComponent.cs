@@ -101,8 +101,8 @@ namespace DradeRio.Resistance.Components
 
                 // Arguments are passed by position, in the order this Crouch constructor expects,
                 // which differs from the input order.
-                Crouch T1 = new Crouch(units, Lwl, displacement, A, resistanceMargin, overall_propcoeff, drive_loss, crounch_cff);
-                resistanceData resVar = T1.getResistance(speed);
+                Crouch crouch = new Crouch(units, Lwl, displacement, A, resistanceMargin, overall_propcoeff, drive_loss, crounch_cff);
+                resistanceData resVar = crouch.getResistance(speed);
                 DA.SetData(0, resVar.bare_hull_res);
                 DA.SetData(1, resVar.air_drag);
                 DA.SetData(2, resVar.total_res);

@@ -114,8 +114,8 @@ namespace DradeRio.Resistance.Components
 
                 // Argument order follows the Mercier constructor; the cross area A comes after
                 // displacement, in the same way as the input order.
-                Mercier T1 = new Mercier(units, Lwl, Bwl, Draft, EntAngle, At, Ax, displacement, A, resistanceMargin, overall_propcoeff, drive_loss);
-                resistanceData resVar = T1.getResistance(speed);
+                Mercier mercier = new Mercier(units, Lwl, Bwl, Draft, EntAngle, At, Ax, displacement, A, resistanceMargin, overall_propcoeff, drive_loss);
+                resistanceData resVar = mercier.getResistance(speed);
                 DA.SetData(0, resVar.bare_hull_res);
                 DA.SetData(1, resVar.air_drag);
                 DA.SetData(2, resVar.total_res);
