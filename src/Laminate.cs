@@ -289,11 +289,10 @@ namespace DradeRio
             Line CLLine = new Line(new Point3d(BBminPointonCurve.X + startPos, 0, BBminPointonCurve.Z), new Point3d(BBminPointonCurve.X + endPos, 0, BBminPointonCurve.Z));
             CLLine.Transform(Transform.Translation(new Vector3d(0, 0, CLOffset)));
             Curve CLstiffenerCurve = new LineCurve(CLLine);
-            Curve[] baseLinearray = new Curve[numOfStiffeners];
 
             // Copy i is shifted by spacing * i in Z, so the first stiffener sits exactly at
             // CLOffset.
-            baseLinearray = arrayCurve(CLstiffenerCurve, new Vector3d(0, 0, spacing), numOfStiffeners);
+            Curve[] baseLinearray = arrayCurve(CLstiffenerCurve, new Vector3d(0, 0, spacing), numOfStiffeners);
 
             // Create curves for the web faces
             var webRightEdge = new Curve[numOfStiffeners];

@@ -57,9 +57,6 @@ namespace DradeRio
 			// below throw.
 			numOfStiffeners = (int)((plate_upperMaxPoint.Z - plate_minPoint.Z + spacing) / spacing - 2);
 
-			//create some temp curves that will be used to generate the final center curves located along the plate
-			Curve[] webrightline_temp = new Curve[numOfStiffeners];
-
 			// declare geometry arrays
 			stiffenerGeometry = new Brep[numOfStiffeners];
 			stiffenerWebRightGeometry = new Brep[numOfStiffeners];
@@ -78,7 +75,7 @@ namespace DradeRio
 			Line[] webleft_crownline_temp2 = new Line[numOfStiffeners];
 
 			//generating webright_temp curves which later will be used to create center curves
-			webrightline_temp = arrayCurve(new LineCurve(plate_line), new Vector3d(0, 0, spacing), numOfStiffeners);
+			Curve[] webrightline_temp = arrayCurve(new LineCurve(plate_line), new Vector3d(0, 0, spacing), numOfStiffeners);
 
 			Curve[] projected_webrightline = new Curve[numOfStiffeners];
 
@@ -207,8 +204,7 @@ namespace DradeRio
 		/// function to calculate the center of gravity for the crown
 		private Point3d getCrownCG()
 		{
-			Point3d crownCG = new Point3d();
-			crownCG = AreaMassProperties.Compute(stiffenerCrownGeometry).Centroid;
+			Point3d crownCG = AreaMassProperties.Compute(stiffenerCrownGeometry).Centroid;
 
 			return crownCG;
 		}
@@ -216,12 +212,8 @@ namespace DradeRio
 		/// function to calculate the center of gravity for the webs
 		private Point3d getWebCG()
 		{
-			Point3d webCGRight = new Point3d();
-			Point3d webCGLeft = new Point3d();
-			Point3d webCG = new Point3d();
-
-			webCGRight = AreaMassProperties.Compute(stiffenerWebRightGeometry).Centroid;
-			webCGLeft = AreaMassProperties.Compute(stiffenerWebLeftGeometry).Centroid;
+			Point3d webCGRight = AreaMassProperties.Compute(stiffenerWebRightGeometry).Centroid;
+			Point3d webCGLeft = AreaMassProperties.Compute(stiffenerWebLeftGeometry).Centroid;
 
 			double areaRight = AreaMassProperties.Compute(stiffenerWebRightGeometry).Area;
 			double areaLeft = AreaMassProperties.Compute(stiffenerWebLeftGeometry).Area;
@@ -233,7 +225,7 @@ namespace DradeRio
 
 			// Y is fixed at 0, treating the assembly as sitting on the centreline, so only the X
 			// and Z centroids are weighted by area.
-			webCG = new Point3d(weightedSumX / totalArea, 0, weightedSumZ / totalArea);
+			Point3d webCG = new Point3d(weightedSumX / totalArea, 0, weightedSumZ / totalArea);
 
 			return webCG;
 		}
@@ -241,12 +233,8 @@ namespace DradeRio
 		/// function to calculate the center of gravity for the flanges
 		private Point3d getFlangesCG()
 		{
-			Point3d flangesCGRight = new Point3d();
-			Point3d flangesCGLeft = new Point3d();
-			Point3d flangesCG = new Point3d();
-
-			flangesCGRight = AreaMassProperties.Compute(stiffenerFlangeRightGeometry).Centroid;
-			flangesCGLeft = AreaMassProperties.Compute(stiffenerFlangeLeftGeometry).Centroid;
+			Point3d flangesCGRight = AreaMassProperties.Compute(stiffenerFlangeRightGeometry).Centroid;
+			Point3d flangesCGLeft = AreaMassProperties.Compute(stiffenerFlangeLeftGeometry).Centroid;
 
 			double areaRight = AreaMassProperties.Compute(stiffenerFlangeRightGeometry).Area;
 			double areaLeft = AreaMassProperties.Compute(stiffenerFlangeLeftGeometry).Area;
@@ -256,7 +244,7 @@ namespace DradeRio
 
 			double totalArea = areaRight + areaLeft;
 
-			flangesCG = new Point3d(weightedSumX / totalArea, 0, weightedSumZ / totalArea);
+			Point3d flangesCG = new Point3d(weightedSumX / totalArea, 0, weightedSumZ / totalArea);
 
 			return flangesCG;
 		}

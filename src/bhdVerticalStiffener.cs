@@ -73,8 +73,7 @@ namespace DradeRio
 			plate_line.Transform(Transform.Translation(new Vector3d(0, CLOffset, 0))); //translate the start of WebRight curve to "CLOffset" away from the starting edge of the plate
 																					   //get the projected curve on the plate
 
-			Curve[] webrightline_temp = new Curve[numOfStiffeners];
-			webrightline_temp = arrayCurve(new LineCurve(plate_line), new Vector3d(0, spacing, 0), numOfStiffeners);
+			Curve[] webrightline_temp = arrayCurve(new LineCurve(plate_line), new Vector3d(0, spacing, 0), numOfStiffeners);
 
 			Curve[] projected_webrightline = new Curve[numOfStiffeners];
 
@@ -199,8 +198,7 @@ namespace DradeRio
 		/// function to calculate the center of gravity for the crown
 		private Point3d getCrownCG()
 		{
-			Point3d crownCG = new Point3d();
-			crownCG = AreaMassProperties.Compute(stiffenerCrownGeometry).Centroid;
+			Point3d crownCG = AreaMassProperties.Compute(stiffenerCrownGeometry).Centroid;
 
 			return crownCG;
 		}
@@ -208,12 +206,8 @@ namespace DradeRio
 		/// function to calculate the center of gravity for the webs
 		private Point3d getWebCG()
 		{
-			Point3d webCGRight = new Point3d();
-			Point3d webCGLeft = new Point3d();
-			Point3d webCG = new Point3d();
-
-			webCGRight = AreaMassProperties.Compute(stiffenerWebRightGeometry).Centroid;
-			webCGLeft = AreaMassProperties.Compute(stiffenerWebLeftGeometry).Centroid;
+			Point3d webCGRight = AreaMassProperties.Compute(stiffenerWebRightGeometry).Centroid;
+			Point3d webCGLeft = AreaMassProperties.Compute(stiffenerWebLeftGeometry).Centroid;
 
 			double areaRight = AreaMassProperties.Compute(stiffenerWebRightGeometry).Area;
 			double areaLeft = AreaMassProperties.Compute(stiffenerWebLeftGeometry).Area;
@@ -225,7 +219,7 @@ namespace DradeRio
 
 			// Y is set to 0 because the mirrored pair balances about the centreline, so only X and
 			// Z are weighted.
-			webCG = new Point3d(weightedSumX / totalArea, 0, weightedSumZ / totalArea);
+			Point3d webCG = new Point3d(weightedSumX / totalArea, 0, weightedSumZ / totalArea);
 
 			return webCG;
 		}
@@ -233,12 +227,8 @@ namespace DradeRio
 		/// function to calculate the center of gravity for the flanges
 		private Point3d getFlangesCG()
 		{
-			Point3d flangesCGRight = new Point3d();
-			Point3d flangesCGLeft = new Point3d();
-			Point3d flangesCG = new Point3d();
-
-			flangesCGRight = AreaMassProperties.Compute(stiffenerFlangeRightGeometry).Centroid;
-			flangesCGLeft = AreaMassProperties.Compute(stiffenerFlangeLeftGeometry).Centroid;
+			Point3d flangesCGRight = AreaMassProperties.Compute(stiffenerFlangeRightGeometry).Centroid;
+			Point3d flangesCGLeft = AreaMassProperties.Compute(stiffenerFlangeLeftGeometry).Centroid;
 
 			double areaRight = AreaMassProperties.Compute(stiffenerFlangeRightGeometry).Area;
 			double areaLeft = AreaMassProperties.Compute(stiffenerFlangeLeftGeometry).Area;
@@ -248,7 +238,7 @@ namespace DradeRio
 
 			double totalArea = areaRight + areaLeft;
 
-			flangesCG = new Point3d(weightedSumX / totalArea, 0, weightedSumZ / totalArea);
+			Point3d flangesCG = new Point3d(weightedSumX / totalArea, 0, weightedSumZ / totalArea);
 
 			return flangesCG;
 		}

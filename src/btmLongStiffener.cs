@@ -62,8 +62,7 @@ namespace DradeRio {
             // The corner flags pick the minimum X, maximum Y and minimum Z of the plate's bounding
             // box. Only its X and Z are used below, so startPos and endPos are measured from the
             // plate's aft-most X.
-            Point3d boxCorner = new Point3d(0, 0, 0);
-            boxCorner = plate_vpanelbox.Corner(true, false, true);
+            Point3d boxCorner = plate_vpanelbox.Corner(true, false, true);
             // Y is forced to 0, so the base line sits on the centreline until CLOffset moves it
             // sideways.
             Point3d startPoint = new Point3d(boxCorner.X + startPos, 0.0D, boxCorner.Z);
@@ -79,32 +78,19 @@ namespace DradeRio {
             // CLOffset moves the first stiffener off the centreline in +Y. The remaining
             // stiffeners step outward from there by spacing.
             BoundOS1.Transform(Transform.Translation(new Vector3d(0.0d, CLOffset, 0.0d)));
-            Rhino.Geometry.Curve[] arrayCrv = new Rhino.Geometry.Curve[numOfStiffeners];
             // Copy i is moved by i * spacing in Y. For example, CLOffset 0.3, spacing 0.4 and
             // three stiffeners give base lines at Y = 0.3, 0.7 and 1.1.
-            arrayCrv = arrayCurve(new Rhino.Geometry.LineCurve(BoundOS1), new Vector3d(0, spacing, 0), numOfStiffeners);
+            Rhino.Geometry.Curve[] arrayCrv = arrayCurve(new Rhino.Geometry.LineCurve(BoundOS1), new Vector3d(0, spacing, 0), numOfStiffeners);
 
             Rhino.Geometry.Curve[] cc = new Rhino.Geometry.Curve[numOfStiffeners];
-            Rhino.Geometry.Brep plateBrep = plate.getBrep();
             for (int i = 0; i < numOfStiffeners; i++) {
                 // The curve is projected along Z onto the plate and only the first result is kept.
                 // If a base line falls outside the plate in plan, the result array is empty and
                 // indexing it throws.
                 cc[i] = Curve.ProjectToBrep(arrayCrv[i], plate_geometry, new Vector3d(0, 0, 1), tolerance)[0];
-                Vector3d tanCC = cc[i].TangentAtStart;
-                tanCC.Unitize();
-                Point3d CCPtStart = cc[i].PointAtStart;
-                Point3d PlSPt = plateBrep.ClosestPoint(CCPtStart);
                 // The normal is always taken from the first face's untrimmed surface. On a
                 // multi-face plate it can belong to the wrong face.
-                Surface Plsrfc = plateBrep.Faces[0].UnderlyingSurface();
-                double uu;
-                double vv;
-                Plsrfc.ClosestPoint(PlSPt, out uu, out vv);
-                Vector3d normVCC = Plsrfc.NormalAt(uu, vv);
-                normVCC.Unitize();
-                Vector3d CCcrossPoint = Vector3d.CrossProduct(normVCC, tanCC);
-                CCcrossPoint.Unitize();
+                Surface Plsrfc = plate_geometry.Faces[0].UnderlyingSurface();
 
                 // Both offsets are made in plan, before projection, so the two web feet are
                 // exactly width apart in XY. On a sloped plate they are farther apart along the
@@ -114,14 +100,14 @@ namespace DradeRio {
 
                 // The projected web feet are the sweep rails. Their start points anchor the web
                 // profile lines, and they are the shared edges with the flanges.
-                stiff_webLoftright[i] = Curve.ProjectToBrep(stiff_webcurveRight[i], plateBrep, Vector3d.ZAxis, tolerance)[0];
-                stiff_webLoftleft[i] = Curve.ProjectToBrep(stiff_webcurveLeft[i], plateBrep, Vector3d.ZAxis, tolerance)[0];
+                stiff_webLoftright[i] = Curve.ProjectToBrep(stiff_webcurveRight[i], plate_geometry, Vector3d.ZAxis, tolerance)[0];
+                stiff_webLoftleft[i] = Curve.ProjectToBrep(stiff_webcurveLeft[i], plate_geometry, Vector3d.ZAxis, tolerance)[0];
 
                 if (isPerpendicularToPlate) {
                     Point3d CC_endPoint1 = stiff_webLoftright[i].PointAtStart;
                     Point3d CC_endPoint2 = stiff_webLoftleft[i].PointAtStart;
-                    Point3d closeCC_endPoint1 = plateBrep.ClosestPoint(CC_endPoint1);
-                    Point3d closeCC_endPoint2 = plateBrep.ClosestPoint(CC_endPoint2);
+                    Point3d closeCC_endPoint1 = plate_geometry.ClosestPoint(CC_endPoint1);
+                    Point3d closeCC_endPoint2 = plate_geometry.ClosestPoint(CC_endPoint2);
                     double uu1;
                     double vv1;
                     Plsrfc.ClosestPoint(closeCC_endPoint1, out uu1, out vv1);

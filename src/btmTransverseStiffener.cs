@@ -80,8 +80,6 @@ class btmTransverseStiffener
 
             //the perimeter of the stiffener is also projected to the surface
             perimeter[i] = Curve.ProjectToBrep(crvArray[i],brep,new Vector3d(0,0,1),tolerance)[0];
-            Vector3d normlaVector = perimeter[i].TangentAtStart;
-            normlaVector.Unitize();
             Point3d perimctrlPoint = perimeter[i].PointAtStart;
             Point3d closesPt = brep.ClosestPoint(perimctrlPoint);
             // Normals come from the first face only, so this assumes the plate is a single-face
@@ -92,9 +90,6 @@ class btmTransverseStiffener
             srf.ClosestPoint(closesPt,out u,out v);
             Vector3d surfNormal = srf.NormalAt(u,v);
             surfNormal.Unitize();
-            // crossProdNormal is not used later in the loop.
-            Vector3d crossProdNormal = Vector3d.CrossProduct(surfNormal,normlaVector);
-            crossProdNormal.Unitize();
 
 
             // The perimeter is offset half the width to each side in the XY plane. These two

@@ -81,15 +81,13 @@ namespace DradeRio
             // at Y = 0; the others follow at multiples of spacing.
             startLine.Transform(Transform.Translation(new Vector3d(0, CLOffset, 0)));
 
-            Curve[] TransCurves = new Curve[numOfStiffeners];
             // Copies are stepped in +Y, so stiffener j lies at CLOffset + j * spacing; for example
             // CLOffset 0.3 and spacing 0.5 give 0.3, 0.8 and 1.3 for three stiffeners.
-            TransCurves = arrayCurve(new LineCurve(startLine), new Vector3d(0, spacing, 0), numOfStiffeners);
+            Curve[] TransCurves = arrayCurve(new LineCurve(startLine), new Vector3d(0, spacing, 0), numOfStiffeners);
 
 
 
             Curve[] crownCurves = new Curve[numOfStiffeners];
-            Brep plate_ = plate.getBrep();
             for (int j = 0; j < numOfStiffeners; j++)
             {
                 //get crown curve (on top of plate)
@@ -151,8 +149,8 @@ namespace DradeRio
                 Curve stiffenerFlangeRightCurve = stiffenerWebLeftCurvesProj[j].Offset(Plane.WorldXY, -flangeWidth, tolerance, CurveOffsetCornerStyle.None)[0];
 
                 //project flange curves
-                stiffenerFlangeLeftCurve = Curve.ProjectToBrep(stiffenerFlangeLeftCurve, plate_, new Vector3d(0, 0, -1), tolerance)[0];
-                stiffenerFlangeRightCurve = Curve.ProjectToBrep(stiffenerFlangeRightCurve, plate_, new Vector3d(0, 0, -1), tolerance)[0];
+                stiffenerFlangeLeftCurve = Curve.ProjectToBrep(stiffenerFlangeLeftCurve, plate_geometry, new Vector3d(0, 0, -1), tolerance)[0];
+                stiffenerFlangeRightCurve = Curve.ProjectToBrep(stiffenerFlangeRightCurve, plate_geometry, new Vector3d(0, 0, -1), tolerance)[0];
 
                 //make surfaces 
                 stiffenerWebRightGeometry[j] = Brep.CreateFromSweep(stiffenerWebRightCurvesProj[j], stiffenerWebRightLine[j].ToNurbsCurve(), false, tolerance)[0];

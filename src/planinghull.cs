@@ -439,8 +439,6 @@ namespace DradeRio
                 double chine_pos = 1 - sideChineHeight * 0.01;
                 Curve sh = NurbsCurve.Create(false, 1, new Point3d[] { s0, c0_o });
                 Point3d p1 = sh.PointAt(chine_pos);
-                Point3d p0 = new Point3d(p1.X, p1.Y - sideChineWidth, p1.Z);
-                Curve chinewedge1 = NurbsCurve.Create(false, 1, new Point3d[] { p0, p1 });
                 Curve chinewedgeLine0 = NurbsCurve.Create(false, 1, new Point3d[] { p1, s0 });
                 Curve chinewedgeLine1 = NurbsCurve.Create(false, 1, new Point3d[] { c0_o, new Point3d(p1.X, p1.Y - sideChineWidth, p1.Z) });
 
@@ -724,7 +722,7 @@ namespace DradeRio
             Brep side = getSideSurfaces();
             Brep transom = getTransomSurface();
 
-            Brep meshBrep = Brep.JoinBreps(new Brep[] { bottom, chine, side, transom }, RhinoDoc.ActiveDoc.ModelAbsoluteTolerance)[0];
+            Brep meshBrep = Brep.JoinBreps(new Brep[] { bottom, chine, side, transom }, ab_tol)[0];
             if (!sideHasStep) return meshBrep;
             meshBrep = getBasicHullModel();
 

@@ -71,8 +71,6 @@ namespace DradeRio
 
                 stiffeners0[i] = Curve.ProjectToBrep(stiffeners[i], projPlate, new Vector3d(0, 1, 0), tolerance)[0];
 
-                Vector3d tangentAtTheStart = stiffeners0[i].TangentAtStart;
-                tangentAtTheStart.Unitize();
                 Point3d startPointCurve = stiffeners0[i].PointAtStart;
 
                 Point3d projStartPoint = projPlate.ClosestPoint(startPointCurve);

@@ -49,8 +49,6 @@ namespace DradeRio.Structure.Components
         /// to store data in output parameters.</param>
         protected override void SolveInstance(IGH_DataAccess DA)
             {
-            // This value is unused here; the generator reads the document tolerance itself.
-            double maxTol = Rhino.RhinoDoc.ActiveDoc.ModelAbsoluteTolerance;
             Brep hullBrep = null;
             Curve profileCrv = null;
 

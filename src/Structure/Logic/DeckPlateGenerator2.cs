@@ -39,16 +39,13 @@ namespace DradeRio.Structure.Logic
             this.endDepth = endDepth;
             
             //Modelling brep based on the parameters and geometry
-            double minTol = Rhino.RhinoDoc.ActiveDoc.ModelAbsoluteTolerance;
-
             Point3d point1 = new Point3d(startPos, 0, startDepth);
             Point3d point2 = new Point3d(endPos, 0, endDepth);
 
             // Example: start 0, end 10, depths 1 and 2 give a line from (0,0,1) to (10,0,2).
             Curve profile = new Line(point1, point2).ToNurbsCurve();
 
-            double minTol2 = Rhino.RhinoDoc.ActiveDoc.ModelAbsoluteTolerance;
-            this.hull = hull;
+            double minTol = Rhino.RhinoDoc.ActiveDoc.ModelAbsoluteTolerance;
             BoundingBox hullBbox = hull.GetBoundingBox(true);
             // This corner has the maximum Y of the hull box; its Y is the extrusion distance to
             // each side, which assumes the hull spans both sides of Y = 0.
@@ -58,10 +55,10 @@ namespace DradeRio.Structure.Logic
             deckPlates2 = Surface.CreateExtrusion(profile, new Vector3d(0, -hullPoint.Y, 0)).ToBrep();
             // Only the first joined Brep is kept; if the two halves do not join, one half is
             // dropped.
-            deckPlates = Brep.JoinBreps(new Brep[] { deckPlates1, deckPlates2 }, minTol2)[0];
+            deckPlates = Brep.JoinBreps(new Brep[] { deckPlates1, deckPlates2 }, minTol)[0];
             // Only the first trimmed piece is kept, so a profile cut by the hull into several
             // pieces loses all but one.
-            deck = deckPlates.Trim(hull, minTol2)[0];
+            deck = deckPlates.Trim(hull, minTol)[0];
             // The normal is reversed after trimming, which the curve-based generator does not do.
             deck.Flip();
         }
