@@ -117,17 +117,17 @@ namespace DradeRio
                 // Volumetric Froude grid, with 8 points, for the interpolated coefficient sets
                 // that follow. Every grid must have the same length as the array it is paired
                 // with.
-                double[] speedcoeff_base = new double[] { 1, 1.25, 1.5, 1.75, 2, 2.5,
+                double[] c_fnv = new double[] { 1, 1.25, 1.5, 1.75, 2, 2.5,
                         3,3.5 };
-                double[] resistcoeff_body = new double[] { 1, 1.25, 1.5, 1.75, 2,
+                double[] trim_fnv = new double[] { 1, 1.25, 1.5, 1.75, 2,
                         2.5, 3, 3.5, 4 };
-                double[] A = new double[] { 1, 1.25, 1.5, 1.75, 2, 2.5, 3, 3.5, 4 };
-                double[] B = new double[] { 1, 1.25, 1.5, 1.75, 2, 2.5, 3, 3.5, 4 };
-                // The 18th term is 0 in this set and 1 in dbl. It switches on the last coefficient
-                // only when series65 is set.
+                double[] lcb_fnv = new double[] { 1, 1.25, 1.5, 1.75, 2, 2.5, 3, 3.5, 4 };
+                double[] t_v_fnv = new double[] { 1, 1.25, 1.5, 1.75, 2, 2.5, 3, 3.5, 4 };
+                // The 18th term is 0 in this set and 1 in terms_c65. It switches on the last
+                // coefficient only when series65 is set.
                 double[] terms_c = new double[]
                     {1, d1, d2, d3, d4, d1 * d2, d1 * d3, d3 * d4, d1 * d1, d2 * d2, d3 * d3, d4 * d4, d1 * d4 * d4, d2 * d1 * d1, d2 * d3 * d3, d2 * d4 * d4, d3 * d4 * d4, 0};
-                double[] dbl = new double[] { 1, d1, d2, d3, d4, d1 * d2, d1 * d3,
+                double[] terms_c65 = new double[] { 1, d1, d2, d3, d4, d1 * d2, d1 * d3,
                         d3 * d4, d1 * d1, d2 * d2, d3 * d3, d4 * d4, d1 * d4 * d4,
                         d2 * d1 * d1, d2 * d3 * d3, d2 * d4 * d4, d3 * d4 * d4, 1 };
                 double[] terms_t = new double[]
@@ -170,7 +170,7 @@ namespace DradeRio
                         0.12710047, 0, 0.0134467, 0.02592634, 0.02900173, 0.04055339, 0,
                         -0.01584742, 0.03768682, 0, 0.01635087, 0.02470056, -0.03109249,
                         -0.03995866, -0.02575325, 0, -0.0408265, 0.00541199 };
-                // Eight coefficients, one per Froude point in speedcoeff_base. Each coefficient is
+                // Eight coefficients, one per Froude point in c_fnv. Each coefficient is
                 // the dot product of the 18 regression terms with that speed's coefficient row.
                 double[] C_cal = new double[8];
                 if (this.series65 == false)
@@ -192,161 +192,161 @@ namespace DradeRio
                 {
                     for (int i = 0; i < 18; i++)
                     {
-                        C_cal[0] = C_cal[0] + dbl[i] * c_coeff_1[i];
-                        C_cal[1] = C_cal[1] + dbl[i] * c_coeff_2[i];
-                        C_cal[2] = C_cal[2] + dbl[i] * c_coeff_3[i];
-                        C_cal[3] = C_cal[3] + dbl[i] * c_coeff_4[i];
-                        C_cal[4] = C_cal[4] + dbl[i] * c_coeff_5[i];
-                        C_cal[5] = C_cal[5] + dbl[i] * c_coeff_6[i];
-                        C_cal[6] = C_cal[6] + dbl[i] * c_coeff_7[i];
-                        C_cal[7] = C_cal[7] + dbl[i] * c_coeff_8[i];
+                        C_cal[0] = C_cal[0] + terms_c65[i] * c_coeff_1[i];
+                        C_cal[1] = C_cal[1] + terms_c65[i] * c_coeff_2[i];
+                        C_cal[2] = C_cal[2] + terms_c65[i] * c_coeff_3[i];
+                        C_cal[3] = C_cal[3] + terms_c65[i] * c_coeff_4[i];
+                        C_cal[4] = C_cal[4] + terms_c65[i] * c_coeff_5[i];
+                        C_cal[5] = C_cal[5] + terms_c65[i] * c_coeff_6[i];
+                        C_cal[6] = C_cal[6] + terms_c65[i] * c_coeff_7[i];
+                        C_cal[7] = C_cal[7] + terms_c65[i] * c_coeff_8[i];
                     }
                 }
                 // Interpolate.Common builds a rational interpolant through the points, and the
                 // result is evaluated at the actual Froude volume. The checks above keep that
                 // value between 1 and 3.5, inside the grid.
-                double c_v = Interpolate.Common(speedcoeff_base, C_cal).Interpolate(f_volume);
+                double c_v = Interpolate.Common(c_fnv, C_cal).Interpolate(f_volume);
                 //--
-                double[] cp_saw = new double[] { 1.33336293, -1.03702812, -1.83432596,
+                double[] trim_coeff_1 = new double[] { 1.33336293, -1.03702812, -1.83432596,
                         -1.15780847, -0.44247566, 0.4822243, 1.5602212, 0, 0.23129493,
                         0.81705244, 0.77721697, 0.42095809, 0, 0, -1.31998028, 0,
                         1.77654067, 0 };
-                double[] temp_saw = new double[] { 2.75105083, -1.86276316,
+                double[] trim_coeff_2 = new double[] { 2.75105083, -1.86276316,
                         -1.53407422, -2.57565899, -0.366031, 1.14962838, 0.78308941, 0,
                         0.7278895, 0.990262, 1.63732229, 0.48076851, -0.7661938, 0,
                         -1.06647051, 0, 0.98510573, 0 };
-                double[] res_test = new double[] { 3.20884172, -1.79648922, -1.55056152,
+                double[] trim_coeff_3 = new double[] { 3.20884172, -1.79648922, -1.55056152,
                         -2.73103753, -0.38527222, 1.32316858, 0.77159688, 0, 0.7811323,
                         0.93398783, 1.66100134, 0.6116156, -1.02118319, 0, -0.75930774,
                         0, 0.82727403, 0 };
-                double[] angle_wedge = new double[] { 3.4636892, -2.36844448,
+                double[] trim_coeff_4 = new double[] { 3.4636892, -2.36844448,
                         -1.72094149, -2.8789717, -0.48195065, 1.30002617, 0.74495377, 0,
                         1.08787427, 0.8919514, 1.45160997, 0.72207309, -0.45775147, 0,
                         -0.4648859, 0, 0.70090751, 0 };
-                double[] alpha_aw = new double[] { 3.92282114, -2.75880036, -1.84237867,
+                double[] trim_coeff_5 = new double[] { 3.92282114, -2.75880036, -1.84237867,
                         -2.67156966, -0.42806926, 1.13565883, 0.60675291, 0, 1.48532225,
                         0.82089541, 0.61935881, 0.77346695, 0, 0, 0, 0, 0.31589615, 0 };
-                double[] gamma_cp = new double[] { 4.33912398, -2.48144444,
+                double[] trim_coeff_6 = new double[] { 4.33912398, -2.48144444,
                         -1.53976972, -1.63892185, -0.73197975, 0.30211957, 0, -0.53871035,
                         0.83576886, 0.67384787, -0.73224333, 0.32902463, 0.4606677, 0,
                         0.74883439, 0.24236948, 1.05978194, 0.6448093 };
-                double[] omega_cp = new double[] { 3.84085312, -1.97280091, -0.90049877,
+                double[] trim_coeff_7 = new double[] { 3.84085312, -1.97280091, -0.90049877,
                         -0.75972903, -0.74778298, -0.45415533, -0.48898871, -0.65202352,
                         0.81571059, 0.5081759, -0.63049648, 0, 0, 0, 0.68629671,
                         0.77829394, 0.89846908, 1.13525183 };
-                double[] phi_cp = new double[] { 4.02473013, -1.38826006, -0.83941923,
+                double[] trim_coeff_8 = new double[] { 4.02473013, -1.38826006, -0.83941923,
                         1.02117918, 0, -0.41309091, 0, -1.0269636, 0.57099631, -0.53188085,
                         -0.24371396, 0, 0, -1.01829318, 0, -1.01220609, 0, 0 };
-                double[] delta_cp = new double[] { 4.24066972, -1.28313404, -0.44692903,
+                double[] trim_coeff_9 = new double[] { 4.24066972, -1.28313404, -0.44692903,
                         1.33437093, 0.83158531, 0, 0, -0.9812579, -0.13408536,
                         -0.79474929, 0, 0, 0, 0, 0, -1.31954182, 0, 0 };
-                // Nine values, paired with the 9-point resistcoeff_body grid, so fn_v is reported
+                // Nine values, paired with the 9-point trim_fnv grid, so fn_v is reported
                 // as the trim.
                 double[] trim_cal = new double[9];
                 if (series65 == false)
                 {
                     for (int i = 0; i < 18; i++)
                     {
-                        trim_cal[0] = trim_cal[0] + terms_t[i] * cp_saw[i];
-                        trim_cal[1] = trim_cal[1] + terms_t[i] * temp_saw[i];
-                        trim_cal[2] = trim_cal[2] + terms_t[i] * res_test[i];
-                        trim_cal[3] = trim_cal[3] + terms_t[i] * angle_wedge[i];
-                        trim_cal[4] = trim_cal[4] + terms_t[i] * alpha_aw[i];
-                        trim_cal[5] = trim_cal[5] + terms_t[i] * gamma_cp[i];
-                        trim_cal[6] = trim_cal[6] + terms_t[i] * omega_cp[i];
-                        trim_cal[7] = trim_cal[7] + terms_t[i] * phi_cp[i];
-                        trim_cal[8] = trim_cal[8] + terms_t[i] * delta_cp[i];
+                        trim_cal[0] = trim_cal[0] + terms_t[i] * trim_coeff_1[i];
+                        trim_cal[1] = trim_cal[1] + terms_t[i] * trim_coeff_2[i];
+                        trim_cal[2] = trim_cal[2] + terms_t[i] * trim_coeff_3[i];
+                        trim_cal[3] = trim_cal[3] + terms_t[i] * trim_coeff_4[i];
+                        trim_cal[4] = trim_cal[4] + terms_t[i] * trim_coeff_5[i];
+                        trim_cal[5] = trim_cal[5] + terms_t[i] * trim_coeff_6[i];
+                        trim_cal[6] = trim_cal[6] + terms_t[i] * trim_coeff_7[i];
+                        trim_cal[7] = trim_cal[7] + terms_t[i] * trim_coeff_8[i];
+                        trim_cal[8] = trim_cal[8] + terms_t[i] * trim_coeff_9[i];
                     }
                 }
                 else
                 {
                     for (int i = 0; i < 18; i++)
                     {
-                        trim_cal[0] = trim_cal[0] + terms_t65[i] * cp_saw[i];
-                        trim_cal[1] = trim_cal[1] + terms_t65[i] * temp_saw[i];
-                        trim_cal[2] = trim_cal[2] + terms_t65[i] * res_test[i];
-                        trim_cal[3] = trim_cal[3] + terms_t65[i] * angle_wedge[i];
-                        trim_cal[4] = trim_cal[4] + terms_t65[i] * alpha_aw[i];
-                        trim_cal[5] = trim_cal[5] + terms_t65[i] * gamma_cp[i];
-                        trim_cal[6] = trim_cal[6] + terms_t65[i] * omega_cp[i];
-                        trim_cal[7] = trim_cal[7] + terms_t65[i] * phi_cp[i];
-                        trim_cal[8] = trim_cal[8] + terms_t65[i] * delta_cp[i];
+                        trim_cal[0] = trim_cal[0] + terms_t65[i] * trim_coeff_1[i];
+                        trim_cal[1] = trim_cal[1] + terms_t65[i] * trim_coeff_2[i];
+                        trim_cal[2] = trim_cal[2] + terms_t65[i] * trim_coeff_3[i];
+                        trim_cal[3] = trim_cal[3] + terms_t65[i] * trim_coeff_4[i];
+                        trim_cal[4] = trim_cal[4] + terms_t65[i] * trim_coeff_5[i];
+                        trim_cal[5] = trim_cal[5] + terms_t65[i] * trim_coeff_6[i];
+                        trim_cal[6] = trim_cal[6] + terms_t65[i] * trim_coeff_7[i];
+                        trim_cal[7] = trim_cal[7] + terms_t65[i] * trim_coeff_8[i];
+                        trim_cal[8] = trim_cal[8] + terms_t65[i] * trim_coeff_9[i];
                     }
                 }
                 //--
-                double fn_v = Interpolate.Common(resistcoeff_body, trim_cal).Interpolate(f_volume);
+                double fn_v = Interpolate.Common(trim_fnv, trim_cal).Interpolate(f_volume);
                 //--
-                double[] pe_c = new double[] { 7.35972955, 1.67293911, -0.0719308,
+                double[] lcb_coeff_1 = new double[] { 7.35972955, 1.67293911, -0.0719308,
                         0.42800156, -0.06055862, 0.27473585, -0.38915391, 0.44976935 };
-                double[] W_e_c = new double[] { 7.28287556, 1.90314232, -0.17774343,
+                double[] lcb_coeff_2 = new double[] { 7.28287556, 1.90314232, -0.17774343,
                         0.72564445, -0.11250616, -0.03968004, -0.49279052, 0.58469101 };
-                double[] W2_e_c = new double[] { 7.20829266, 1.88377274, -0.17756813,
+                double[] lcb_coeff_3 = new double[] { 7.20829266, 1.88377274, -0.17756813,
                         0.99430103, -0.02734152, -0.228364, -0.60402762, 0.54501203 };
-                double[] W_0 = new double[] { 7.15098528, 1.97128608, 0.01462322,
+                double[] lcb_coeff_4 = new double[] { 7.15098528, 1.97128608, 0.01462322,
                         1.29217163, 0.13028786, -0.58283712, -0.63793414, 0.28694207 };
-                double[] L_p_4 = new double[] { 7.01829675, 2.03566157, 0.16029332,
+                double[] lcb_coeff_5 = new double[] { 7.01829675, 2.03566157, 0.16029332,
                         1.47999022, 0.2980538, -0.81367931, -0.7126169, 0.24704447 };
-                double[] l_ST_S = new double[] { 5.95292073, 2.11515615, 0.62862102,
+                double[] lcb_coeff_6 = new double[] { 5.95292073, 2.11515615, 0.62862102,
                         1.47732914, 0.72808374, -0.63393784, 0.09803725, -0.26483977 };
-                double[] l_ST_S_B = new double[] { 5.43200915, 2.00972331, 0.83801974,
+                double[] lcb_coeff_7 = new double[] { 5.43200915, 2.00972331, 0.83801974,
                         1.26920476, 0.85896318, -0.53871323, -0.00352813, -0.38300992 };
-                double[] lcb = new double[] { 5.36244782, 2.02278043, 1.34709626,
+                double[] lcb_coeff_8 = new double[] { 5.36244782, 2.02278043, 1.34709626,
                         0.72279653, 1.61946479, -0.16624795, -0.46934336, 0.29587827 };
-                double[] epislon_m = new double[] { 5.0278817, 2.01557671, 1.70218866,
+                double[] lcb_coeff_9 = new double[] { 5.0278817, 2.01557671, 1.70218866,
                         0.55645074, 1.58873964, -0.37730699, -0.74794949, 0.47600574 };
                 // Uses the shorter 8-term polynomial, terms_l. The 9 results are paired with grid
-                // A.
+                // lcb_fnv.
                 double[] lcb_cal = new double[9];
                 for (int i = 0; i < 8; i++)
                 {
-                    lcb_cal[0] = lcb_cal[0] + terms_l[i] * pe_c[i];
-                    lcb_cal[1] = lcb_cal[1] + terms_l[i] * W_e_c[i];
-                    lcb_cal[2] = lcb_cal[2] + terms_l[i] * W2_e_c[i];
-                    lcb_cal[3] = lcb_cal[3] + terms_l[i] * W_0[i];
-                    lcb_cal[4] = lcb_cal[4] + terms_l[i] * L_p_4[i];
-                    lcb_cal[5] = lcb_cal[5] + terms_l[i] * l_ST_S[i];
-                    lcb_cal[6] = lcb_cal[6] + terms_l[i] * l_ST_S_B[i];
-                    lcb_cal[7] = lcb_cal[7] + terms_l[i] * lcb[i];
-                    lcb_cal[8] = lcb_cal[8] + terms_l[i] * epislon_m[i];
+                    lcb_cal[0] = lcb_cal[0] + terms_l[i] * lcb_coeff_1[i];
+                    lcb_cal[1] = lcb_cal[1] + terms_l[i] * lcb_coeff_2[i];
+                    lcb_cal[2] = lcb_cal[2] + terms_l[i] * lcb_coeff_3[i];
+                    lcb_cal[3] = lcb_cal[3] + terms_l[i] * lcb_coeff_4[i];
+                    lcb_cal[4] = lcb_cal[4] + terms_l[i] * lcb_coeff_5[i];
+                    lcb_cal[5] = lcb_cal[5] + terms_l[i] * lcb_coeff_6[i];
+                    lcb_cal[6] = lcb_cal[6] + terms_l[i] * lcb_coeff_7[i];
+                    lcb_cal[7] = lcb_cal[7] + terms_l[i] * lcb_coeff_8[i];
+                    lcb_cal[8] = lcb_cal[8] + terms_l[i] * lcb_coeff_9[i];
                 }
                 //--
-                double lcb_v = Interpolate.Common(A, lcb_cal).Interpolate(f_volume);
+                double lcb_v = Interpolate.Common(lcb_fnv, lcb_cal).Interpolate(f_volume);
                 //--
-                double[] upsilon = new double[] { 0.77418144, -0.12184031,
+                double[] t_v_coeff_1 = new double[] { 0.77418144, -0.12184031,
                         0.18434727, 0.02339267, -0.25569737, -0.0129073, 0, -0.3647295 };
-                double[] psi = new double[] { 0.76501529, -0.10417762, 0.13168583,
+                double[] t_v_coeff_2 = new double[] { 0.76501529, -0.10417762, 0.13168583,
                         0.0477575, -0.19439791, -0.09672286, -0.02082503, -0.23899868 };
-                double[] phi = new double[] { 0.75219908, -0.09481551, 0.10375325,
+                double[] t_v_coeff_3 = new double[] { 0.75219908, -0.09481551, 0.10375325,
                         0.07262345, -0.14539163, -0.11005719, -0.04265106, -0.15158548 };
-                double[] omega = new double[] { 0.73615807, -0.07336621, 0.10912236,
+                double[] t_v_coeff_4 = new double[] { 0.73615807, -0.07336621, 0.10912236,
                         0.09796173, -0.10503104, -0.11534376, -0.06489656, -0.12144172 };
-                double[] alpha = new double[] { 0.7012852, -0.0513349, 0.11752245,
+                double[] t_v_coeff_5 = new double[] { 0.7012852, -0.0513349, 0.11752245,
                         0.11686546, -0.05033986, -0.11283571, -0.0540419, -0.06682152 };
-                double[] beta_1 = new double[] { 0.61213431, -0.01425025, 0.14618187,
+                double[] t_v_coeff_6 = new double[] { 0.61213431, -0.01425025, 0.14618187,
                         0.11621771, 0, -0.07581007, 0, -0.04426719 };
-                double[] gamma_1 = new double[] { 0.56207094, 0, 0.15420571, 0.09202312,
+                double[] t_v_coeff_7 = new double[] { 0.56207094, 0, 0.15420571, 0.09202312,
                         0.02384494, -0.03928807, 0, -0.0184441 };
-                double[] lamda = new double[] { 0.53520799, 0, 0.1581711, 0.05459982,
+                double[] t_v_coeff_8 = new double[] { 0.53520799, 0, 0.1581711, 0.05459982,
                         0.03461336, -0.03873253, 0, -0.02929236 };
-                double[] tao_engle = new double[] { 0.50483383, 0, 0.12210944,
+                double[] t_v_coeff_9 = new double[] { 0.50483383, 0, 0.12210944,
                         0.04477227, 0.02768969, -0.31366527, 0, 0.01197709 };
-                // Uses the 8-term polynomial terms_s. The 9 results are paired with grid B and
+                // Uses the 8-term polynomial terms_s. The 9 results are paired with grid t_v_fnv and
                 // give the wetted-area factor t_v.
                 double[] c_t_v = new double[9];
                 for (int i = 0; i < 8; i++)
                 {
-                    c_t_v[0] = c_t_v[0] + terms_s[i] * upsilon[i];
-                    c_t_v[1] = c_t_v[1] + terms_s[i] * psi[i];
-                    c_t_v[2] = c_t_v[2] + terms_s[i] * phi[i];
-                    c_t_v[3] = c_t_v[3] + terms_s[i] * omega[i];
-                    c_t_v[4] = c_t_v[4] + terms_s[i] * alpha[i];
-                    c_t_v[5] = c_t_v[5] + terms_s[i] * beta_1[i];
-                    c_t_v[6] = c_t_v[6] + terms_s[i] * gamma_1[i];
-                    c_t_v[7] = c_t_v[7] + terms_s[i] * lamda[i];
-                    c_t_v[8] = c_t_v[8] + terms_s[i] * tao_engle[i];
+                    c_t_v[0] = c_t_v[0] + terms_s[i] * t_v_coeff_1[i];
+                    c_t_v[1] = c_t_v[1] + terms_s[i] * t_v_coeff_2[i];
+                    c_t_v[2] = c_t_v[2] + terms_s[i] * t_v_coeff_3[i];
+                    c_t_v[3] = c_t_v[3] + terms_s[i] * t_v_coeff_4[i];
+                    c_t_v[4] = c_t_v[4] + terms_s[i] * t_v_coeff_5[i];
+                    c_t_v[5] = c_t_v[5] + terms_s[i] * t_v_coeff_6[i];
+                    c_t_v[6] = c_t_v[6] + terms_s[i] * t_v_coeff_7[i];
+                    c_t_v[7] = c_t_v[7] + terms_s[i] * t_v_coeff_8[i];
+                    c_t_v[8] = c_t_v[8] + terms_s[i] * t_v_coeff_9[i];
                 }
                 //--
-                double t_v = Interpolate.Common(B, c_t_v).Interpolate(f_volume);
+                double t_v = Interpolate.Common(t_v_fnv, c_t_v).Interpolate(f_volume);
                 //--
                 double delta_t = Math.Pow(disp / 100000, 0.33);
                 // Speed at the scaled size from the volumetric Froude number. 19.32 is the
