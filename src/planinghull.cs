@@ -631,11 +631,11 @@ namespace DradeRio
         {
             double ab_tol = RhinoDoc.ActiveDoc.ModelAbsoluteTolerance;
 
-            Plane xzPlane = Plane.WorldYZ;
+            Plane discPlane = Plane.WorldYZ;
             // The disc plane faces along X, tilted about Y by the shaft angle so the disc stays
             // square to the shaft.
-            xzPlane.Rotate(-shaftAngle * Math.PI / 180, new Vector3d(0, 1, 0));
-            Circle circle = new Circle(xzPlane, discDiameter * 0.5);
+            discPlane.Rotate(-shaftAngle * Math.PI / 180, new Vector3d(0, 1, 0));
+            Circle circle = new Circle(discPlane, discDiameter * 0.5);
             circle.Translate(new Vector3d(propDistFromTransom, discDistFromCl, propHubZ));
             Brep circleBrep = Brep.CreatePlanarBreps(circle.ToNurbsCurve(), ab_tol)[0];
             // Offsetting the face by discThickness turns the flat disc into a solid.
